@@ -1,0 +1,138 @@
+using System.Collections.Generic;
+using Mode;
+using System.IO;
+using System.Text;
+using System.Runtime.CompilerServices;
+
+
+namespace Common{
+    public static class DownListInfo{
+
+        public static bool Start=false;
+        private static readonly object locker=new object();
+        
+
+        private static List<JJDownInfo> _DownListInfoList=new List<JJDownInfo>();
+
+        public static List<JJDownInfo> DownListInfoList{
+            [MethodImpl(MethodImplOptions.NoInlining)]
+
+            get{
+                if(_DownListInfoList.Count==0){
+
+                    try{
+                        var flag=FileExists(PublicConfig.DownInfoPath);
+                        if(flag){
+                            List<JJDownInfo> DownListInfo=JsonToDictionary.JsonToObject<List<JJDownInfo>>((string)ReadAllText(PublicConfig.DownInfoPath,getUTF8Encoding()));
+                            if((DownListInfo==null)){
+                                DownListInfo=new List<JJDownInfo>();
+                            }
+                            _DownListInfoList=DownListInfo;
+                        }
+                        
+                    }catch{
+
+                    }
+                    
+
+                }
+                return _DownListInfoList;
+            }
+        }
+        #pragma warning disable //去掉警告
+        
+        /// <summary>  
+        /// 添加/修改数据  
+        /// </summary>  
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Set(JJDownInfo Info){
+            if(!Start){
+                return;
+            }
+
+            lock(locker){
+
+                var index=_DownListInfoList.FindIndex(d=>{
+                        return JsonToDictionary.ObjectToJson(d.Pinfo)==JsonToDictionary.ObjectToJson(Info.Pinfo);
+                    });
+
+                if(index<0){
+                    _DownListInfoList.Add(Info);
+                }else{
+                    _DownListInfoList[index]=Info;
+
+                }
+            }
+
+            DataUpdate();    //保存      
+            
+        }
+
+        
+
+        
+
+        /// <summary>  
+        /// 删除指定数据  
+        /// </summary>  
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Del(JJDownInfo Info){
+            if(!Start){
+                return;
+            }
+
+            lock(locker){
+                try{
+                    var index=_DownListInfoList.FindIndex((d)=>{
+                        return JsonToDictionary.ObjectToJson(d.Pinfo)==JsonToDictionary.ObjectToJson(Info.Pinfo);
+                    });
+
+                    if(!(index<0)){
+                        _DownListInfoList.RemoveAt(index);
+                        DataUpdate();    //保存
+                    }
+                }catch{
+                }
+              
+
+            }
+
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void DataUpdate(){
+            try{
+                string DownInfo=JsonToDictionary.ObjectToJson(_DownListInfoList);
+                WriteAllText(PublicConfig.DownInfoPath,DownInfo,getUTF8Encoding()); //写入文件
+            }catch{
+                
+            }
+        }
+        #pragma warning restore            
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static bool FileExists(object path)
+        {
+            return File.Exists((string)path);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static object getUTF8Encoding()
+        {
+            return Encoding.UTF8;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static object ReadAllText(object path, object encoding)
+        {
+            return File.ReadAllText((string)path, (Encoding)encoding);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static void WriteAllText(object path, object contents, object encoding)
+        {
+            File.WriteAllText((string)path, (string)contents, (Encoding)encoding);
+        }
+    }
+}
