@@ -789,11 +789,11 @@ namespace Common
             {
                 return Info.Name + "_" + Info.PName;
             }
-            if (Info.Name.StartsWith(Info.P + "_"))
+            if (Info.Name.StartsWith(Info.PartNumber + "_"))
             {
                 return Info.Name;
             }
-            return string.Format("{0}_{1}", Info.P, Info.Name);
+            return string.Format("{0}_{1}", Info.PartNumber, Info.Name);
         }
         /// <summary>
         /// 返回文件名
@@ -823,7 +823,7 @@ namespace Common
         public static string GetTempFilePath(Mode.BiliPInfo Pinfo)
         {
             return string.Format("{0}\\{1}_{2}_{3}_{4}", PublicConfig.TempDir,
-                Pinfo.Av, Pinfo.P, Pinfo.Cid, Pinfo.Type.ToString().ToLower());
+                Pinfo.Av, Pinfo.PartNumber, Pinfo.Cid, Pinfo.Type.ToString().ToLower());
         }
 
         /// <summary>

@@ -354,24 +354,24 @@ namespace Dal
         public static Mode.BiliDownInfo GetDownInfo(Mode.BiliPInfo pinfo, bool is1080P = false)
         {
             Mode.BiliDownInfo backInfo = new Mode.BiliDownInfo();
-            if (pinfo.Qu == 112 && !is1080P) pinfo.Qu = 80;
+            if (pinfo.Quality == 112 && !is1080P) pinfo.Quality = 80;
             if (pinfo.Cids != null && pinfo.Cids.Length != 0)
             {
-                backInfo = GetDownInfo(pinfo.Av, (object)pinfo.Cids, pinfo.IsMp4, pinfo.Qu, (string)pinfo.Provinces, is1080P);
+                backInfo = GetDownInfo(pinfo.Av, (object)pinfo.Cids, pinfo.IsMp4, pinfo.Quality, (string)pinfo.Provinces, is1080P);
             }
             else if (pinfo.Cid > 0)
             {
-                backInfo = GetDownInfo(pinfo.Av, (object)pinfo.Cid, pinfo.IsMp4, pinfo.Qu, (string)pinfo.Provinces, is1080P);
+                backInfo = GetDownInfo(pinfo.Av, (object)pinfo.Cid, pinfo.IsMp4, pinfo.Quality, (string)pinfo.Provinces, is1080P);
             }
             if (backInfo.Durls != null && backInfo.Durls.Count != 0) return backInfo;
             if (pinfo.AnimeCid > 0)
             {
-                return GetDownInfo(pinfo.Av, (object)pinfo.AnimeCid, pinfo.IsMp4, pinfo.Qu, (string)pinfo.Provinces, is1080P);
+                return GetDownInfo(pinfo.Av, (object)pinfo.AnimeCid, pinfo.IsMp4, pinfo.Quality, (string)pinfo.Provinces, is1080P);
             }
             pinfo.AnimeCid = GetAnimeCIDForAv(pinfo.Av);
             if (pinfo.AnimeCid > 0)
             {
-                backInfo = GetDownInfo(pinfo.Av, (object)pinfo.AnimeCid, pinfo.IsMp4, pinfo.Qu, (string)pinfo.Provinces, is1080P);
+                backInfo = GetDownInfo(pinfo.Av, (object)pinfo.AnimeCid, pinfo.IsMp4, pinfo.Quality, (string)pinfo.Provinces, is1080P);
             }
             return backInfo;
         }
@@ -594,8 +594,8 @@ namespace Dal
             Dictionary<string, object> json = GetSeasonResult(params2, CRType);
             if (json == null) return null;
             Mode.BiliSP anime = new Mode.BiliSP();
-            anime.SpID = params1;
-            anime.MeID = params2;
+            anime.SeasonId = params1;
+            anime.MediaId = params2;
             anime.Title = ((object)Common.NewC.GetDicValue(json, LookupText(2856))).ToString();
             anime.Cover = ((object)Common.NewC.GetDicValue(json, "cover")).ToString();
             anime.Description = ((object)Common.NewC.GetDicValue(json, "evaluate")).ToString().Replace(System.Environment.NewLine, "").Replace(LookupText(4046), "").Replace(LookupText(4052), "");
@@ -615,12 +615,12 @@ namespace Dal
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static Mode.BiliSP ToAnimeSp(Mode.BiliSP a)
         {
-            string url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?season_id={a.SpID}", season;
+            string url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?season_id={a.SeasonId}", season;
             season = Common.NewC.GET_HTTP(url, "", false);
             Dictionary<string, object> review = (Dictionary<string, object>)Common.JsonToDictionary.JsonToObject<Dictionary<string, object>>(season)["result"];
             review = review[LookupText(4312)] as Dictionary<string, object>;
             a.Episodes = review["episodes"] as ArrayList;
-            url = $"{Common.PublicConfig.HttpProt}bangumi.bilibili.com/view/web_api/season?season_id={a.SpID}";
+            url = $"{Common.PublicConfig.HttpProt}bangumi.bilibili.com/view/web_api/season?season_id={a.SeasonId}";
             season = Common.NewC.GET_HTTP(url, "", false);
             Dictionary<string, object> json = Common.JsonToDictionary.JsonToObject<Dictionary<string, object>>(season);
             foreach (object item in (ArrayList)a.Episodes)
@@ -708,7 +708,7 @@ namespace Dal
         private static string GetWebPlayUrl(int a, int o, int s, bool t = true)
         {
             if (s == -1) s = 112;
-            string url = Common.PublicConfig.HttpProt + string.Format(LookupText(5052), BVid_encode(a), o, s, Common.NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
+            string url = Common.PublicConfig.HttpProt + string.Format(LookupText(5052), ABConvert.ToBVString((ulong)a), o, s, Common.NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
             return url;
         }
 
@@ -716,7 +716,7 @@ namespace Dal
         private static string GetWebPlayUrl2(int a, int o, int s, bool t = true)
         {
             if (s == -1) s = 112;
-            string url = Common.PublicConfig.HttpProt + string.Format(LookupText(5266), BVid_encode(a), o, s, Common.NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
+            string url = Common.PublicConfig.HttpProt + string.Format(LookupText(5266), ABConvert.ToBVString((ulong)a), o, s, Common.NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
             return url;
         }
 

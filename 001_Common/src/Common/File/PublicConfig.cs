@@ -1,5 +1,3 @@
-using Common.File;
-using Common.Information;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

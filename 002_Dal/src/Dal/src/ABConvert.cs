@@ -11,6 +11,19 @@ public static class ABConvert
     private static readonly ushort[] index_bv;
     private static readonly string _bvTable;
 
+    static ABConvert()
+    {
+        _bvTable = "fZodR9XQDSUm21yCkr6zBqiveYah8bt4xsWpHnJE7jL5VG3guMTKNPAwcF";
+        Const_Bv = 177451812;
+        ADD_N = 100618342136696320;
+        index_bv = new ushort[] { 11, 10, 3, 8, 4, 6, 2, 9, 5, 7 };
+        jsTable = new Dictionary<char, ushort>();
+        for (ushort i = 0; i < _bvTable.Length; i++)
+        {
+            jsTable.Add(_bvTable[i], i);
+        }
+    }
+
     private static string AVFormat => (string)ResourceProvider.Messages.Lookup(120);
     private static string BVFormat => (string)ResourceProvider.Messages.Lookup(134);
 

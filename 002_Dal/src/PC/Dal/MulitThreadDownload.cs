@@ -352,7 +352,7 @@ namespace Dal
                     {
                         downInfo = Bilibili.GetDownInfo(mDownInfo.Pinfo, mDownInfo.Have1080P && mDownInfo.Is1080P);
                         isMobileUrl = downInfo.IsMobile;
-                        if (mDownInfo.Type == DownType.Audio && downInfo.Durls.Count > 1 && downInfo.Durls[0].VideoAndAudio)
+                        if (mDownInfo.Type == DownType.Mp3 && downInfo.Durls.Count > 1 && downInfo.Durls[0].VideoAndAudio)
                         {
                             DownInfoDurl lastDurl = downInfo.Durls[downInfo.Durls.Count - 1];
                             downInfo.Durls = new List<DownInfoDurl>();

@@ -6,7 +6,7 @@ namespace Mode
     {
         public enum CheckType
         {
-            Video=0, Anime=1, Ep=2, Movie=3, SS=4, Media=5
+            Error=-1, Video=0, Anime=1, Ep=2, Movie=3, SS=4, Media=5
         }
 
         #region 原始数据
