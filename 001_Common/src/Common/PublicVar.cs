@@ -11,21 +11,24 @@ namespace Common
     public static class PublicVar
     {
         /// <summary>
+        /// 随机数（PublicConfig初始化时会用到，放在最前）
+        /// </summary>
+        public static Random Random = new Random();
+
+        /// <summary>
         /// 历史记录 键-值
         /// </summary>
-        public static Dictionary<string, string> Histroy = ReadJson<Dictionary<string, string>>(PublicConfig.HistoryPath);
+        public static Dictionary<string, string> Histroy = ReadJson<Dictionary<string, string>>(() => PublicConfig.HistoryPath);
 
         /// <summary>
         /// 历史记录的顺序
         /// </summary>
-        public static List<string> HistoryList = ReadJson<List<string>>(PublicConfig.HistoryListPath);
+        public static List<string> HistoryList = ReadJson<List<string>>(() => PublicConfig.HistoryListPath);
 
         /// <summary>
         /// 程序是否退出
         /// </summary>
         public static bool IsExit = false;
-
-        public static Random Random = new Random();
 
         /// <summary>
         /// 每个cid成功的解析方式
@@ -44,11 +47,13 @@ namespace Common
 
         /// <summary>
         /// 读取History.SaveHistory保存的文件，没有时返回空集合
+        /// （路径用委托取，Mono在编译静态构造时不会提前初始化PublicConfig，PublicConfig又要用Random）
         /// </summary>
-        private static T ReadJson<T>(string path) where T : new()
+        private static T ReadJson<T>(Func<string> pathOf) where T : new()
         {
             try
             {
+                string path = pathOf();
                 if (File.Exists(path))
                 {
                     T value = JsonToDictionary.JsonToObject<T>(File.ReadAllText(path, Encoding.UTF8));

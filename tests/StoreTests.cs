@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Common;
+using Mode;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// History, the download list and the stored cookie: written by the code and read back as the program reads them at start.
+/// </summary>
+public class StoreTests
+{
+    /// <summary>Runs a static method in a new AppDomain, where the static state is read from the files again.</summary>
+    private static object InFreshDomain(CrossAppDomainDelegate callback)
+    {
+        AppDomain domain = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
+        try
+        {
+            domain.DoCallBack(callback);
+            return domain.GetData("result");
+        }
+        finally
+        {
+            AppDomain.Unload(domain);
+        }
+    }
+
+    [Fact]
+    public void HistoryIsSavedAndReadBackAtStart()
+    {
+        History.DeleteAllHistory();
+        History.AddHistory(170001, "video", "first");
+        History.AddHistory(170002, "video", "second");
+        History.AddHistory(170001, "video", "first again");
+        Assert.Equal(new[] { "video170001", "video170002" }, PublicVar.HistoryList);
+        Assert.Equal("first again", PublicVar.Histroy["video170001"]);
+
+        Assert.Equal("video170001=first again;video170002=second", InFreshDomain(ReadHistory));
+
+        History.DeleteHistory("video170001");
+        Assert.Equal("video170002=second", InFreshDomain(ReadHistory));
+        History.DeleteAllHistory();
+        Assert.Equal("", InFreshDomain(ReadHistory));
+    }
+
+    private static void ReadHistory()
+    {
+        var parts = new List<string>();
+        foreach (string key in PublicVar.HistoryList)
+        {
+            parts.Add(key + "=" + PublicVar.Histroy[key]);
+        }
+        AppDomain.CurrentDomain.SetData("result", string.Join(";", parts));
+    }
+
+    [Fact]
+    public void DownListIsSavedAndReadBack()
+    {
+        File.Delete(PublicConfig.DownInfoPath);
+        DownListInfo.Start = true;
+        var first = new JJDownInfo { Name = "a", Pinfo = new BiliPInfo { Av = 1, Cid = 11 } };
+        var second = new JJDownInfo { Name = "b", Pinfo = new BiliPInfo { Av = 2, Cid = 22 } };
+        DownListInfo.Set(first);
+        DownListInfo.Set(second);
+        DownListInfo.Set(new JJDownInfo { Name = "a2", Pinfo = new BiliPInfo { Av = 1, Cid = 11 } });
+        Assert.Equal("a2,b", InFreshDomain(ReadDownList));
+
+        DownListInfo.Del(second);
+        Assert.Equal("a2", InFreshDomain(ReadDownList));
+        DownListInfo.Del(first);
+        Assert.Equal("", InFreshDomain(ReadDownList));
+    }
+
+    private static void ReadDownList()
+    {
+        var names = new List<string>();
+        foreach (JJDownInfo info in DownListInfo.DownListInfoList)
+        {
+            names.Add(info.Name);
+        }
+        AppDomain.CurrentDomain.SetData("result", string.Join(",", names));
+    }
+
+    [Fact]
+    public void CookieIsStoredEncryptedAndReadBackByUser()
+    {
+        File.Delete(PublicConfig.BilibiliCookieFilePath);
+        Assert.False(new Dal.bi.User().IsLogin);
+
+        PublicConfig.BilibiliCookie = "SESSDATA=store-test; DedeUserID=1";
+        string stored = File.ReadAllText(PublicConfig.BilibiliCookieFilePath);
+        Assert.DoesNotContain("SESSDATA", stored);
+
+        Assert.Equal("SESSDATA=store-test; DedeUserID=1", InFreshDomain(ReadCookie));
+        File.Delete(PublicConfig.BilibiliCookieFilePath);
+    }
+
+    private static void ReadCookie()
+    {
+        var user = new Dal.bi.User();
+        AppDomain.CurrentDomain.SetData("result", user.IsLogin ? PublicConfig.BilibiliCookie : "not logged in");
+    }
+}
