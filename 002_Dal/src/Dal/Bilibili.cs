@@ -29,7 +29,7 @@ namespace Dal
 
         private static readonly Dictionary<int, int> AvForCid = new Dictionary<int, int>();
 
-        private static readonly string HD_RegxString = @"<durl>(.+?)</durl>";
+        private static readonly string HD_RegxString = @"<durl><order>(\d+)</order><length>(\d+)</length><size>(\d+)</size>.+?</durl>";
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static string LookupText(int index)
@@ -536,7 +536,7 @@ namespace Dal
             string _EpUrl = $"{Common.PublicConfig.HttpProt}bangumi.bilibili.com/anime/{EpID}";
             string _tempStr = Common.NewC.GET_HTTP(_EpUrl, Common.PublicConfig.BilibiliCookie, false);
             if (_tempStr == string.Empty) return -1;
-            var mc = Regex.Matches(_tempStr, @"(SSID = '(.+?)',)");
+            var mc = Regex.Matches(_tempStr, @"SSID = '(.+?)',");
             if (mc.Count == 0)
             {
                 mc = Regex.Matches(_tempStr, LookupText(3538));

@@ -20,7 +20,7 @@ namespace Common
         public static readonly string LogDir = Application.StartupPath + "\\logs";
         public static readonly bool Debug = System.IO.File.Exists(Application.StartupPath + "\\debug.txt");
         public static readonly bool ShowLog = System.IO.File.Exists(Application.StartupPath + "\\log.txt");
-        public static readonly string HttpProt = Environment.OSVersion.Version.Major >= 6 ? "https:" : "http:";
+        public static readonly string HttpProt = Environment.OSVersion.Version.Major >= 6 ? "https://" : "http://";
         public static string DownloadDir = Application.StartupPath + "\\Download";
         public static readonly string TempDir = Application.StartupPath + "\\temp";
         public static readonly string ImgTempDir = PublicConfig.TempDir + "\\Img";
