@@ -830,7 +830,7 @@ namespace Dal
 
                 string getInfo = Common.NewC.GET_HTTP(av2cid, Common.PublicConfig.BilibiliCookie, false);
                 getInfo = getInfo.Replace(@"\", "");
-                getInfo = Common.NewC.GetString(getInfo, "jp_url\":\"", @"""", false, 0);
+                getInfo = Regex.Match(getInfo, "jp_url\":\"(\\d+)\"").Groups[1].Value;
                 int longTime = string.IsNullOrEmpty(getInfo) ? -1 : Convert.ToInt32(getInfo);
                 if (longTime == -1)
                 {
