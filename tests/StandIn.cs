@@ -35,9 +35,14 @@ public sealed class StandIn : IDisposable
             throw new Exception("the stand-in did not start");
         }
         WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + Port);
-        if (!File.Exists(PublicConfig.FFMPEGFilePath))
+        // File.Exists and the md5 read the path as written; Mono's Process.Start turns its '\\' into '/'.
+        foreach (string link in new[] { PublicConfig.FFMPEGFilePath, PublicConfig.FFMPEGFilePath.Replace('\\', '/') })
         {
-            Process.Start("ln", string.Format("-s /usr/bin/ffmpeg \"{0}\"", PublicConfig.FFMPEGFilePath)).WaitForExit();
+            Directory.CreateDirectory(Path.GetDirectoryName(link));
+            if (!File.Exists(link))
+            {
+                Process.Start("ln", string.Format("-s /usr/bin/ffmpeg \"{0}\"", link)).WaitForExit();
+            }
         }
     }
 

@@ -13,11 +13,12 @@ using Xunit;
 public class StoreTests
 {
     /// <summary>Runs a static method in a new AppDomain, where the static state is read from the files again.</summary>
-    private static object InFreshDomain(CrossAppDomainDelegate callback)
+    internal static object InFreshDomain(CrossAppDomainDelegate callback, string data = null)
     {
         AppDomain domain = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
         try
         {
+            domain.SetData("data", data);
             domain.DoCallBack(callback);
             return domain.GetData("result");
         }

@@ -72,6 +72,7 @@ namespace Common.ffmpeg
                 workThread.Start();
 
                 _process.WaitForExit();
+                workThread.Join(); //读完时长再关闭，否则时长检查拿不到原文件时长
                 _process.Close();
 
                 long nSavedSize = 0;
@@ -106,6 +107,7 @@ namespace Common.ffmpeg
                 try
                 {
                     var tmpStr = _process.StandardError.ReadLine();
+                    if (tmpStr == null) break;
 
                     MatchCollection mc = Regex.Matches(tmpStr.ToLower(), _getString(91506));
                     if (mc.Count > 0)
@@ -157,7 +159,7 @@ namespace Common.ffmpeg
             {
                 _process.StartInfo.FileName = ffmpegPath;
 
-                _process.StartInfo.Arguments = string.Concat(_getString(91728), saveFilePath);
+                _process.StartInfo.Arguments = string.Concat(_getString(91728), saveFilePath, _getString(25060));
                 _process.StartInfo.UseShellExecute = false;
                 _process.StartInfo.CreateNoWindow = true;
                 _process.StartInfo.RedirectStandardError = true;

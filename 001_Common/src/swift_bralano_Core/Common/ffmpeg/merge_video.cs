@@ -91,9 +91,9 @@ string configPath = PublicConfig.TempDir + "/" + PublicConfig.Random + ".config"
 
 				string command = "";
 				foreach (string child in videoFile) {
-					command += "file '" + child + "'\n";
+					command += "-i \"" + child + "\" ";
 				}
-				command += "file '" + saveFilePathTmp + "'";
+				command += "-c copy -y \"" + saveFilePathTmp + "\"";
 				try {
 					pro.StartInfo.FileName = ffmpegFilePath;
 					pro.StartInfo.Arguments = command;
@@ -131,7 +131,7 @@ string configPath = PublicConfig.TempDir + "/" + PublicConfig.Random + ".config"
 			NewC.CheckDownloadDir(saveFilePath);
 			try {
 				pro.StartInfo.FileName = ffmpegFilePath;
-				pro.StartInfo.Arguments = "-i " + inputConfig + " -vcodec copy -absf aac_adtstoasc " + saveFilePathTmp + "'";
+				pro.StartInfo.Arguments = "-f concat -safe 0 -i \"" + inputConfig + "\" -c copy -absf aac_adtstoasc -y \"" + saveFilePathTmp + "\"";
 				pro.StartInfo.UseShellExecute = false;
 				pro.StartInfo.CreateNoWindow = true;
 				pro.StartInfo.RedirectStandardError = true;
