@@ -56,7 +56,7 @@ public class BilibiliTests
         BiliDownInfo info = Bilibili.GetDownInfo(Part(170001));
         Assert.Equal(2, info.Durls.Count);
         Assert.All(info.Durls, d => Assert.True(d.VideoAndAudio));
-        Assert.Contains("/video-1.m4s", info.Durls[0].Urls[0]);
+        Assert.Contains("/video-1.m4s", Assert.Single(info.Durls[0].Urls));
         Assert.Contains("/audio-1.m4a", info.Durls[1].Urls[0]);
         Assert.True(info.Durls[0].Size > 0);
         Assert.Equal(NewC.GetFileLength(info.Durls[1].Urls[0]), info.Durls[1].Size);

@@ -216,7 +216,7 @@ def play(form, cid, qn, user, province):
     head = "<root><result>suee</result><quality>%d</quality><accept_quality>%s</accept_quality>" % (
         served, ",".join(map(str, accept)))
     if v.get("media") == "dash" and form in ("web", "web2"):
-        videos = "".join("<video><id>%d</id><base_url>%s</base_url><codecid>7</codecid></video>"
+        videos = "".join("<video><id>%d</id><codecid>7</codecid><base_url>%s</base_url></video>"
                          % (q, media_url(cid, "video", q, 1).replace("&", "&amp;")) for q in accept)
         audio = "<audio><id>30280</id><base_url>%s</base_url></audio>" % media_url(cid, "audio", 0, 1)
         return head + "<dash><duration>2</duration>" + videos + audio + "</dash></root>"
