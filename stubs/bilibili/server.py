@@ -371,6 +371,23 @@ def answer(method, host, path, query, headers, body):
 
 # ---------------------------------------------------------------- server
 
+def forget_old_certs(crt):
+    """Drops from Mono's user stores the stand-in's certificates made by other checkouts: same name, other key."""
+    with open(crt) as f:
+        ours = ssl.PEM_cert_to_DER_cert(f.read())
+    for store in ("certs/Trust", "new-certs/Trust"):
+        folder = os.path.join(os.path.expanduser("~"), ".config", ".mono", store)
+        for name in os.listdir(folder) if os.path.isdir(folder) else []:
+            path = os.path.join(folder, name)
+            with open(path, "rb") as f:
+                data = f.read()
+            pem = re.search(rb"-----BEGIN CERTIFICATE-----.+?-----END CERTIFICATE-----", data, re.S)
+            if pem:
+                data = ssl.PEM_cert_to_DER_cert(pem.group(0).decode("ascii"))
+            if b"*.bilibili.com" in data and data != ours:
+                os.remove(path)
+
+
 def ensure_cert():
     crt, key = os.path.join(CERT_DIR, "cert.pem"), os.path.join(CERT_DIR, "key.pem")
     if not os.path.exists(crt):
@@ -381,6 +398,7 @@ def ensure_cert():
                         "-addext", "basicConstraints=critical,CA:TRUE",
                         "-addext", "keyUsage=critical,digitalSignature,keyEncipherment,keyCertSign"],
                        check=True, stdout=subprocess.DEVNULL, stderr=subprocess.DEVNULL)
+    forget_old_certs(crt)
     subprocess.run(["cert-sync", "--user", crt], stdout=subprocess.DEVNULL, stderr=subprocess.DEVNULL)
     ctx = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
     ctx.load_cert_chain(crt, key)
