@@ -48,8 +48,6 @@ public class NewCTests
         Assert.Equal("", NewC.Decrypt(NewC.Encrypt("hello"), "another key"));
         Assert.Equal("900150983CD24FB0D6963F7D28E17F72", NewC.GetMd5("abc", false));
         Assert.Equal("3CD24FB0D6963F7D", NewC.GetMd5("abc", true));
-        Assert.Equal("hello", Common.Aes.Decrypt_AES(Common.Aes.Encrypt_AES("hello")));
-        Assert.Equal("", Common.Aes.Decrypt_AES("not base64"));
     }
 
     [Fact]

@@ -18,7 +18,6 @@ import socketserver
 import ssl
 import struct
 import subprocess
-import sys
 import tempfile
 import threading
 import time
@@ -410,8 +409,7 @@ class Handler(BaseHTTPRequestHandler):
     tunnel_host = None
 
     def log_message(self, fmt, *args):
-        if os.environ.get("STANDIN_LOG"):
-            sys.stderr.write("%s %s\n" % (self.tunnel_host or "", fmt % args))
+        pass
 
     def do_CONNECT(self):
         self.send_response(200, "Connection Established")
