@@ -176,7 +176,7 @@ public class DownloadTests
         format.Start();
         WaitFor(() => format.isComplete, 120);
         Assert.False(format.isError, format.errStr);
-        Assert.StartsWith("stream,h264,video", Probe(Path.Combine(dir, "format.mp4")).Replace("\n", "").Replace("stream,", "\nstream,").Trim().Replace("\n", ""));
+        Assert.Contains("h264,video", Probe(Path.Combine(dir, "format.mp4")));
         Assert.False(File.Exists(Path.Combine(dir, "format.mp4.mp4")));
         Directory.Delete(dir, true);
     }

@@ -57,24 +57,25 @@ def user_of(cookie):
     return USERS.get(m.group(1)) if m else None
 
 
+BV_TABLE = "fZodR9XQDSUm21yCkr6zBqiveYah8bt4xsWpHnJE7jL5VG3guMTKNPAwcF"
+BV_INDEX = [11, 10, 3, 8, 4, 6, 2, 9, 5, 7]
+BV_XOR, BV_ADD = 177451812, 100618342136696320
+
+
 def bvid(aid):
-    table = "fZodR9XQDSUm21yCkr6zBqiveYah8bt4xsWpHnJE7jL5VG3guMTKNPAwcF"
-    index = [11, 10, 3, 8, 4, 6, 2, 9, 5, 7]
-    x = (aid ^ 177451812) + 100618342136696320
+    x = (aid ^ BV_XOR) + BV_ADD
     chars = [""] * 10
     for i in range(10):
-        chars[index[i] - 2] = table[x // 58 ** i % 58]
+        chars[BV_INDEX[i] - 2] = BV_TABLE[x // 58 ** i % 58]
     return "BV" + "".join(chars)
 
 
 def aid_of_bvid(bv):
-    table = "fZodR9XQDSUm21yCkr6zBqiveYah8bt4xsWpHnJE7jL5VG3guMTKNPAwcF"
-    index = [11, 10, 3, 8, 4, 6, 2, 9, 5, 7]
     try:
-        r = sum(table.index(bv[index[i]]) * 58 ** i for i in range(10))
+        r = sum(BV_TABLE.index(bv[BV_INDEX[i]]) * 58 ** i for i in range(10))
     except (ValueError, IndexError):
         return None
-    return (r - 100618342136696320) ^ 177451812
+    return (r - BV_ADD) ^ BV_XOR
 
 
 def signed(query, key_name):
