@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Mode;
 using Mode.Bilibili;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Dal
