@@ -115,7 +115,7 @@ public class BilibiliTests
     public void VipOnlyAndAreaLimitedItemsNeedTheHelpServer()
     {
         BiliPInfo vip = Part(170008);
-        Assert.ThrowsAny<Exception>(() => Bilibili.GetDownInfo(vip, true));
+        Assert.Equal(Common.lang.Zh_cn.Default["VipOnly"], Assert.ThrowsAny<Exception>(() => Bilibili.GetDownInfo(vip, true)).Message);
         BiliPInfo area = Part(170009);
         Assert.ThrowsAny<Exception>(() => Bilibili.GetDownInfo(area));
 

@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// History, the download list and the stored cookie: written by the code and read back as the program reads them at start.
+/// History, the download list, the stored cookie and the language packs: written by the code and read back as the program reads them at start.
 /// </summary>
 public class StoreTests
 {
@@ -102,5 +102,36 @@ public class StoreTests
     {
         var user = new Dal.bi.User();
         AppDomain.CurrentDomain.SetData("result", user.IsLogin ? PublicConfig.BilibiliCookie : "not logged in");
+    }
+
+    [Fact]
+    public void MessagesFollowTheLanguageAndItsPackFiles()
+    {
+        Directory.CreateDirectory(PublicConfig.LanguageDir);
+        File.Delete(PublicConfig.LanguageSaveFile);
+        string pack = Path.Combine(PublicConfig.LanguageDir, "fr-fr.txt");
+        File.WriteAllText(pack, "{\"VipOnly\": \"Réservé aux membres VIP\"}");
+        try
+        {
+            Assert.Equal(string.Join("|", "Réservé aux membres VIP", Common.lang.Zh_cn.Default["VipOnly"], Common.lang.Zh_hk.Default["VipOnly"],
+                "Got Error", Common.lang.Zh_cn.Default["AreaLimit"]), InFreshDomain(ReadMessages));
+        }
+        finally
+        {
+            File.Delete(pack);
+        }
+    }
+
+    private static void ReadMessages()
+    {
+        // The pack files are read on the first call of the process.
+        PublicConfig.Language = "fr-fr";
+        string fr = Language.GetMsg("VipOnly");
+        PublicConfig.Language = "";
+        string cn = Language.GetMsg("VipOnly");
+        PublicConfig.Language = "zh-hk";
+        string hk = Language.GetMsg("VipOnly");
+        PublicConfig.Language = "en-us";
+        AppDomain.CurrentDomain.SetData("result", string.Join("|", fr, cn, hk, Language.GetMsg("GotError"), Language.GetMsg("AreaLimit")));
     }
 }

@@ -51,12 +51,12 @@ namespace Common
                     LanguageGeneration();
                 }
 
-                ConfigurationManager.AppSettings[GetString(268)] = GetString(298);
+                string defaultLang = ConfigurationManager.AppSettings[GetString(268)] ?? GetString(298);
 
                 //当前语言不在语言包中就读取配置中的语言
                 if (!LangPak.ContainsKey(PublicConfig.Language))
                 {
-                    return LangPak[ConfigurationManager.AppSettings[GetString(268)]][Key].Replace(GetString(312), GetString(324));
+                    return LangPak[defaultLang][Key].Replace(GetString(312), GetString(324));
                 }
 
                 if (LangPak[PublicConfig.Language].ContainsKey(Key))
@@ -64,7 +64,7 @@ namespace Common
                     return LangPak[PublicConfig.Language][Key].Replace(GetString(312), GetString(324));
                 }
 
-                return LangPak[ConfigurationManager.AppSettings[GetString(268)]][Key].Replace(GetString(312), GetString(324));
+                return LangPak[defaultLang][Key].Replace(GetString(312), GetString(324));
 
             }
             catch
