@@ -92,6 +92,26 @@ public class DownloadTests
     }
 
     [Fact]
+    public void SpeedLimitedDownloadCompletes()
+    {
+        string dir = NewDir();
+        BiliPInfo part = Bilibili.GetVideoInfo(170002).DownLoadData[0];
+        string url = Bilibili.GetDownInfo(part).Durls[0].Urls[0];
+        PublicConfig.NewMaxSpeed = 0.005f;
+        try
+        {
+            string path = Path.Combine(dir, "limited.flv");
+            Assert.True(Download(part, path).isComplete);
+            Assert.Equal(Served(url), File.ReadAllBytes(path));
+        }
+        finally
+        {
+            PublicConfig.NewMaxSpeed = 0f;
+        }
+        Directory.Delete(dir, true);
+    }
+
+    [Fact]
     public void AudioOnlyTakesTheLastDurl()
     {
         string dir = NewDir();

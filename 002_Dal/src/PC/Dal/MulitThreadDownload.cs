@@ -220,6 +220,7 @@ namespace Dal
                 {
                     Thread.Sleep(1000);
                     playtime = 0;
+                    PublicVar.DownLength = 0;
                 }
                 catch
                 {
