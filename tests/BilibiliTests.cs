@@ -178,6 +178,13 @@ public class BilibiliTests
         Assert.Equal(10, valid.Count);
         Assert.All(valid.Values, v => Assert.Equal("0", v["attr"]));
         Assert.Empty(Bilibili.GetFolderVideo(folders, "1"));
+
+        // Without a mid: the logged-in user's
+        SetCookie("plain-user-sess");
+        PublicVar.UserInfo = new Dal.bi.User().GetUserInfo();
+        folders = Bilibili.GetFolderList();
+        Assert.Equal("1001", folders["-1"]["mid"]);
+        Assert.Equal(35, Bilibili.GetFolderVideo(folders, "2").Count);
     }
 
     [Fact]
@@ -187,6 +194,11 @@ public class BilibiliTests
         Assert.Equal(11, videos.Count);
         Assert.Contains(videos.Values, v => v["bvid"] == ABConvert.ToBVString(170002) && v["title"] == "分段的视频");
         Assert.Empty(Bilibili.GetUpVideoList(9999));
+
+        SetCookie("up-user-sess");
+        PublicVar.UserInfo = new Dal.bi.User().GetUserInfo();
+        Assert.Equal(11, Bilibili.GetUpVideoList().Count);
+        PublicVar.UserInfo = new BiliUserInfo();
     }
 
     [Fact]

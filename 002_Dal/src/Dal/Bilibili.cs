@@ -381,7 +381,7 @@ namespace Dal
         {
             if (mid < 0)
             {
-                Mode.BiliUserInfo _bi = new Mode.BiliUserInfo();
+                Mode.BiliUserInfo _bi = Common.PublicVar.UserInfo;
                 mid = _bi.Mid;
             }
             string urlFolderList = $"{Common.PublicConfig.HttpProt}api.bilibili.com/x/v3/fav/folder/created/list-all?up_mid={mid}";
@@ -474,7 +474,7 @@ namespace Dal
         {
             if (Mid < 0)
             {
-                Mode.BiliUserInfo _bi = new Mode.BiliUserInfo();
+                Mode.BiliUserInfo _bi = Common.PublicVar.UserInfo;
                 Mid = _bi.Mid;
             }
             int page = 0;
