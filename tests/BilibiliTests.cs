@@ -13,6 +13,7 @@ public class BilibiliTests
     public BilibiliTests(StandIn standIn)
     {
         SetCookie(null);
+        PublicVar.UserInfo = new BiliUserInfo();
         PublicConfig.UseHelpClient = false;
     }
 
@@ -198,7 +199,6 @@ public class BilibiliTests
         SetCookie("up-user-sess");
         PublicVar.UserInfo = new Dal.bi.User().GetUserInfo();
         Assert.Equal(11, Bilibili.GetUpVideoList().Count);
-        PublicVar.UserInfo = new BiliUserInfo();
     }
 
     [Fact]
