@@ -73,6 +73,11 @@ public class BilibiliTests
         Assert.All(info.Durls, d => Assert.Equal(NewC.GetFileLength(d.Urls[0]), d.Size));
         Assert.All(info.Durls, d => Assert.False(d.VideoAndAudio));
         Assert.Contains("/flv-3.flv", info.Durls[2].Urls[0]);
+
+        // PCDN (mcdn) addresses are dropped wherever they stand
+        string[] urls = Bilibili.GetDownInfo(Part(170012)).Durls[0].Urls;
+        Assert.Equal(2, urls.Length);
+        Assert.DoesNotContain(urls, u => u.Contains("mcdn"));
     }
 
     [Fact]
@@ -192,13 +197,13 @@ public class BilibiliTests
     public void UpVideosAreListed()
     {
         var videos = Bilibili.GetUpVideoList(2001);
-        Assert.Equal(11, videos.Count);
+        Assert.Equal(12, videos.Count);
         Assert.Contains(videos.Values, v => v["bvid"] == ABConvert.ToBVString(170002) && v["title"] == "分段的视频");
         Assert.Empty(Bilibili.GetUpVideoList(9999));
 
         SetCookie("up-user-sess");
         PublicVar.UserInfo = new Dal.bi.User().GetUserInfo();
-        Assert.Equal(11, Bilibili.GetUpVideoList().Count);
+        Assert.Equal(12, Bilibili.GetUpVideoList().Count);
     }
 
     [Fact]

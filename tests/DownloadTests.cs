@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using Common;
@@ -13,8 +14,11 @@ using Xunit;
 [Collection("stand-in")]
 public class DownloadTests
 {
+    private readonly int port;
+
     public DownloadTests(StandIn standIn)
     {
+        port = standIn.Port;
         BilibiliTests.SetCookie(null);
         PublicConfig.UseHelpClient = false;
     }
@@ -88,6 +92,33 @@ public class DownloadTests
             Assert.Equal(Served(url), File.ReadAllBytes(path));
         }
         PublicConfig.MaxDownThreadNum = 1;
+
+        // one thread, a file of several blocks: each block is asked for by range
+        Assert.Equal("True", StoreTests.InFreshDomain(DownloadInSmallBlocks, port + "|" + Path.Combine(dir, "blocks.flv")));
+        Directory.Delete(dir, true);
+    }
+
+    private static void DownloadInSmallBlocks()
+    {
+        string[] data = ((string)AppDomain.CurrentDomain.GetData("data")).Split('|');
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + data[0]);
+        typeof(PublicConfig).GetField("DLength").SetValue(null, 0.005);
+        PublicConfig.MaxDownloadErrorNum = 1;
+        BiliPInfo part = Bilibili.GetVideoInfo(170002).DownLoadData[0];
+        MulitThreadDownload download = Download(part, data[1]);
+        byte[] served = Served(Bilibili.GetDownInfo(part).Durls[0].Urls[0]);
+        AppDomain.CurrentDomain.SetData("result", (download.isComplete && served.Length > 6000 && served.SequenceEqual(File.ReadAllBytes(data[1]))).ToString());
+    }
+
+    [Fact]
+    public void DownloadSkipsAMirrorThatIsGone()
+    {
+        string dir = NewDir();
+        BiliPInfo part = Bilibili.GetVideoInfo(170012).DownLoadData[0];
+        string[] urls = Bilibili.GetDownInfo(part).Durls[0].Urls;
+        string path = Path.Combine(dir, "mirror.flv");
+        Assert.True(Download(part, path).isComplete);
+        Assert.Equal(Served(urls[urls.Length - 1]), File.ReadAllBytes(path));
         Directory.Delete(dir, true);
     }
 
@@ -154,6 +185,15 @@ public class DownloadTests
         Assert.InRange(Duration(Path.Combine(dir, "joined.flv")), 5.5, 7.5);
         Assert.All(segments, s => Assert.False(File.Exists(s)));
 
+        // ffmpeg makes nothing of a text file: the merge ends in error and keeps its input
+        string text = Path.Combine(dir, "text.flv");
+        File.WriteAllText(text, "not a video");
+        merge = new MergeVideo(new List<string> { text }, Path.Combine(dir, "none.flv"));
+        merge.Start();
+        WaitFor(() => merge.isError);
+        Assert.NotEmpty(merge.errStr);
+        Assert.True(File.Exists(text));
+
         var streams = new List<string>();
         foreach (DownInfoDurl durl in Bilibili.GetDownInfo(Bilibili.GetVideoInfo(170001).DownLoadData[1]).Durls)
         {
@@ -190,6 +230,22 @@ public class DownloadTests
         string mp4 = Path.Combine(dir, "source.mp4");
         Assert.Contains("video", Probe(mp4));
         Assert.False(File.Exists(flv));
+
+        // progress of a minute-long source is read as seconds of its duration
+        string minute = Path.Combine(dir, "minute.flv");
+        Process.Start("ffmpeg", "-loglevel error -f lavfi -i testsrc=duration=60:size=320x240:rate=25 -c:v libx264 -preset ultrafast \"" + minute + "\"").WaitForExit();
+        convert = new FlvToMp4(minute);
+        convert.Start();
+        WaitFor(() => convert.isExit);
+        Assert.Matches("^([1-5]?[0-9]|60)/60  ", convert.progressStr);
+
+        // ffmpeg fails: the source stays
+        string bad = Path.Combine(dir, "bad.flv");
+        File.WriteAllText(bad, "not a video");
+        convert = new FlvToMp4(bad);
+        convert.Start();
+        WaitFor(() => convert.isExit);
+        Assert.True(File.Exists(bad));
 
         File.Copy(MakeFlv(dir), Path.Combine(dir, "format.mp4"));
         var format = new FormatMp4(Path.Combine(dir, "format.mp4"));

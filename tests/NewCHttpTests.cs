@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using Common;
 using Xunit;
 
@@ -9,8 +10,11 @@ public class NewCHttpTests
 {
     private const string Pic = "http://i0.hdslb.com/bfs/archive/170001.png";
 
+    private readonly string flv;
+
     public NewCHttpTests(StandIn standIn)
     {
+        flv = "http://127.0.0.1:" + standIn.Port + "/upgcxcode/1/1-64/flv-1.flv";
     }
 
     [Fact]
@@ -37,6 +41,17 @@ public class NewCHttpTests
         Assert.False(File.Exists(path + ".restemp"));
         Assert.Equal(png.Length, NewC.GetFileLength(Pic));
         Assert.Equal(0, NewC.GetFileLength("http://127.0.0.1:1/none"));
+
+        // A part left by a failed try: the rest is asked for by range, or the whole file when the server answers 200
+        NewC.DownFile(flv, path);
+        byte[] whole = File.ReadAllBytes(path);
+        File.WriteAllBytes(path + ".restemp", whole.Take(1000).ToArray());
+        NewC.DownFile(flv, path);
+        Assert.Equal(whole, File.ReadAllBytes(path));
+        File.WriteAllBytes(path + ".restemp", png.Take(10).ToArray());
+        NewC.DownFile(Pic, path);
+        Assert.Equal(png, File.ReadAllBytes(path));
+        Assert.Throws<System.Net.WebException>(() => NewC.DownFile("http://127.0.0.1:1/none", path));
         File.Delete(path);
 
         Assert.Equal("https://www.bilibili.com/video/BV17x411w7KC", NewC.Get302Url("http://b23.tv/BV17x411w7KC"));

@@ -74,6 +74,22 @@ public class NewCTests
     }
 
     [Fact]
+    public void SetIEVerWritesTheBrowserEmulationValue()
+    {
+        const string key = "SOFTWARE\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION";
+        string name = System.Diagnostics.Process.GetCurrentProcess().ProcessName + ".exe";
+        using (var regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key))
+        {
+            regKey.DeleteValue(name, false);
+        }
+        NewC.SetIEVer();
+        using (var regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(key))
+        {
+            Assert.Equal(9999, regKey.GetValue(name));
+        }
+    }
+
+    [Fact]
     public void JsonHelpers()
     {
         var dict = JsonToDictionary.ToDictionary("{\"a\":1,\"b\":\"x\",\"c\":true,\"d\":null}");
@@ -83,6 +99,11 @@ public class NewCTests
         Assert.Null(dict["d"]);
         var tables = JsonToDictionary.ToDictionary("[{\"a\":1},{\"a\":2}]")["Tables"] as System.Collections.IList;
         Assert.Equal(2, tables.Count);
+        Assert.Equal(2, (JsonToDictionary.NewToDictionary("[{\"a\":1},{\"a\":2}]")["Tables"] as System.Collections.IList).Count);
+        dict = JsonToDictionary.ToDictionary("{\"list\":[{\"a\":1},{\"a\":2}],\"n\":-1.5,\"s\":\"%u4e2d%20\"}");
+        Assert.Equal(2, (dict["list"] as System.Collections.IList).Count);
+        Assert.Equal("-1.5", dict["n"]);
+        Assert.Equal("中%20", dict["s"]);
 
         var list = JsonToDictionary.JsonToObject<System.Collections.Generic.List<int>>("[1,2]");
         Assert.Equal(new[] { 1, 2 }, list);

@@ -94,14 +94,16 @@ public class StoreTests
         string stored = File.ReadAllText(PublicConfig.BilibiliCookieFilePath);
         Assert.DoesNotContain("SESSDATA", stored);
 
-        Assert.Equal("SESSDATA=store-test; DedeUserID=1", InFreshDomain(ReadCookie));
+        Assert.Equal("SESSDATA=store-test; DedeUserID=1|SESSDATA=store-test; DedeUserID=1", InFreshDomain(ReadCookie));
         File.Delete(PublicConfig.BilibiliCookieFilePath);
     }
 
     private static void ReadCookie()
     {
+        // PublicConfig reads the stored cookie by itself too
+        string stored = PublicConfig.BilibiliCookie;
         var user = new Dal.bi.User();
-        AppDomain.CurrentDomain.SetData("result", user.IsLogin ? PublicConfig.BilibiliCookie : "not logged in");
+        AppDomain.CurrentDomain.SetData("result", stored + "|" + (user.IsLogin ? PublicConfig.BilibiliCookie : "not logged in"));
     }
 
     [Fact]
@@ -120,6 +122,7 @@ public class StoreTests
         {
             File.Delete(pack);
         }
+        Assert.All(Common.lang.En_us.Default.Values, text => string.Format(text, new object[10]));
     }
 
     private static void ReadMessages()

@@ -223,8 +223,14 @@ def play(form, cid, qn, user, province):
     durls = ""
     for seg in range(1, v.get("segments", 1) + 1):
         path = media_file("flv-%d.flv" % seg)
-        durls += "<durl><order>%d</order><length>2000</length><size>%d</size><url>%s</url></durl>" % (
-            seg, os.path.getsize(path), media_url(cid, "flv", served, seg))
+        url = media_url(cid, "flv", served, seg)
+        urls = "<url>%s</url>" % url
+        if v.get("mirrors"):
+            # the first address is gone; its backups are a PCDN mirror and the working address
+            urls = "<url>%s</url><backup_url><url>%s</url><url>%s</url></backup_url>" % (
+                url.replace("flv-", "gone-"), url.replace("127.0.0.1:%d" % PORT, "cn-hk-mcdn.bilivideo.cn"), url)
+        durls += "<durl><order>%d</order><length>2000</length><size>%d</size>%s</durl>" % (
+            seg, os.path.getsize(path), urls)
     return head + durls + "</root>"
 
 
@@ -258,14 +264,14 @@ def season_by_id(s):
     """pgc season by season_id. The first object is the one read between "char_ip_act" and "badge_info"."""
     first = {"result": {"episodes": [{"aid": e["aid"], "id": e["ep_id"]} for e in s["episodes"]]}}
     return ('{"char_ip_act":' + dumps(first) + ',"badge_info":{"text":""},"code":0,"result":'
-            + dumps({"season_id": s["season_id"], "season_title": s["title"], "media_ref": "dm_image%d:" % s["media_id"],
+            + dumps({"season_id": s["season_id"], "season_title": s["title"], "media_id": s["media_id"],
                      "main_section": {"episodes": season_episodes(s, True)}}) + "}")
 
 
 def season_by_media(s):
     return {"code": 0, "result": {"season_title": s["title"], "cover": pic(s["season_id"]), "evaluate": s["evaluate"],
                                   "is_finish": s["is_finish"], "dm_image": s["weekday"], "ts": 1577934245,
-                                  "vipStatus": s["season_id"], "seasons": []}}
+                                  "season_id": s["season_id"], "seasons": []}}
 
 
 def answer(method, host, path, query, headers, body):

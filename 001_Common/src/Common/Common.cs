@@ -391,9 +391,11 @@ namespace Common
                     req.Referer = url;
                     req.CookieContainer = new CookieContainer();
                     req.ReadWriteTimeout = 120000;
+                    //已有临时文件时只请求剩下的部分
+                    if (File.Exists(filePath + ".restemp")) req.AddRange(new FileInfo(filePath + ".restemp").Length);
                     using (var resp = (HttpWebResponse)req.GetResponse())
                     {
-                        FileStream FStream = new FileStream(filePath + ".restemp", File.Exists(filePath + ".restemp") ? FileMode.Append : FileMode.Create);
+                        FileStream FStream = new FileStream(filePath + ".restemp", resp.StatusCode == HttpStatusCode.PartialContent ? FileMode.Append : FileMode.Create);
                         Stream responseStream = resp.GetResponseStream();
                         //下载缓冲区
                         byte[] bArr = new byte[10240];
@@ -420,7 +422,7 @@ namespace Common
                 }
                 catch
                 {
-                    i++;
+                    if (++i > maxError) throw;
                     System.Threading.Thread.Sleep(errorSleepTime);
                 }
             }
@@ -892,6 +894,12 @@ namespace Common
         }
 
         /// <summary>
+        /// 释放GetHbitmap生成的GDI位图句柄
+        /// </summary>
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
+        /// <summary>
         /// 转换Bitmap为ImageSource
         /// </summary>
         /// <param name="bitmap"></param>
@@ -902,6 +910,7 @@ namespace Common
             {
                 IntPtr ptr = bitmap.GetHbitmap();
                 ImageSource bitSrc = (System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(ptr, IntPtr.Zero, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()));
+                DeleteObject(ptr);
                 return bitSrc;
             }
             catch
@@ -1161,7 +1170,7 @@ namespace Common
                 var value = Microsoft.Win32.Registry.CurrentUser;
                 //打开指定目录
                 var regKey = value.OpenSubKey(
-                    "SOFTWARE//Microsoft//Internet Explorer//Main//FeatureControl//FEATURE_BROWSER_EMULATION",
+                    "SOFTWARE\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION",
                     Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
                 if (regKey == null) return;
                 try

@@ -34,7 +34,7 @@ namespace Common
             }
             else
             {
-                var strInnerColl = Regex.Matches(JsonData, "\"(.+?)\":((\\{.+?\\})|(\\d+|true|false|null|\".*?\"))");
+                var strInnerColl = Regex.Matches(JsonData, "\"(.+?)\":((\\{.+?\\})|(\\[.*?\\])|(-?\\d+(\\.\\d+)?|true|false|null|\".*?\"))");
 
                 foreach (Match eve in strInnerColl)
                 {
@@ -97,14 +97,14 @@ namespace Common
 
             if (jsonData.StartsWith("["))
             {
-                var strTypeCollection = Regex.Matches(jsonData, "{{(.|\\n)*?}}");
+                var strTypeCollection = Regex.Matches(jsonData, "\\{(.|\\n)*?\\}");
                 var list = strTypeCollection.Cast<Match>().Select(listItem => NewToDictionary(listItem.ToString())).ToList();
                 var jsonList = list as object;
                 dict.Add("Tables", jsonList);
             }
             else
             {
-                var strInnerColl = Regex.Matches(jsonData, "\"(.+?)\":((\\{.+?\\})|(\\d+|true|false|null|\".*?\"))");
+                var strInnerColl = Regex.Matches(jsonData, "\"(.+?)\":((\\{.+?\\})|(\\[.*?\\])|(-?\\d+(\\.\\d+)?|true|false|null|\".*?\"))");
 
                 foreach (Match eve in strInnerColl)
                 {
@@ -227,7 +227,7 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string DecodeEscapedCharacters(string value)
         {
-            var matches = Regex.Matches(value, "%[0-9a-zA-Z][0-9a-zA-Z]",
+            var matches = Regex.Matches(value, "%u([0-9a-f]{2})([0-9a-f]{2})",
                RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
             var bytes = new byte[2];

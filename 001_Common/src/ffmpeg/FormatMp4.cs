@@ -137,7 +137,7 @@ namespace Common.ffmpeg
                 try
                 {
                     string _strLog = p.StandardError.ReadLine();
-                    _matches = Regex.Matches(_strLog.ToLower(), "Duration: (.*?), start");
+                    _matches = Regex.Matches(_strLog.ToLower(), "duration: (.*?), start");
                     if (_matches.Count > 0)
                     {
                         msTotallong = ConvertTimeSpan(_matches[0].Groups[1].Value);

@@ -304,11 +304,11 @@ namespace Dal
                     urls[i] = urlMatches[i].Groups[1].Value.Trim().Replace(LookupText(1346), "&");
                 }
                 int i1 = 0;
+                List<string> temp = new List<string>(urls);
                 foreach (string item in urls)
                 {
                     i1 += 1;
-                    List<string> temp = new List<string>(urls);
-                    if (Regex.Matches(item, LookupText(2310)).Count != 0) temp.RemoveAt(i1 - 1);
+                    if (Regex.Matches(item, LookupText(2310)).Count != 0) temp.Remove(item);
                     list = temp.ToArray();
                 }
                 info_m.Durls.Add(new Mode.DownInfoDurl()
@@ -565,7 +565,7 @@ namespace Dal
             string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?media_id={a}";
             string _strAnimeInfo = Common.NewC.GET_HTTP(_url, "", false);
             Dictionary<string, object> result = (Dictionary<string, object>)Common.JsonToDictionary.JsonToObject<Dictionary<string, object>>(_strAnimeInfo)["result"];
-            return Convert.ToInt32(result["vipStatus"]);
+            return Convert.ToInt32(result["season_id"]);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -573,7 +573,7 @@ namespace Dal
         {
             string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?season_id={a}";
             string _strAnimeInfo = Common.NewC.GET_HTTP(_url, "", false);
-            return Convert.ToInt32(Common.NewC.GetString(_strAnimeInfo, "dm_image", ":", false, 0));
+            return Convert.ToInt32(Common.NewC.GetString(_strAnimeInfo, "\"media_id\":", ",", false, 0));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -198,7 +198,7 @@ namespace Common
                 try
                 {
                     if (PublicConfig.bilibiliCookie == "" && System.IO.File.Exists(PublicConfig.BilibiliCookieFilePath))
-                        PublicConfig.bilibiliCookie = System.IO.File.ReadAllText(PublicConfig.BilibiliCookieFilePath, Encoding.UTF8);
+                        PublicConfig.bilibiliCookie = Aes.Decrypt_AES(System.IO.File.ReadAllText(PublicConfig.BilibiliCookieFilePath, Encoding.UTF8));
                 }
                 catch
                 {

@@ -62,12 +62,18 @@ namespace Common.ffmpeg {
                 thread.IsBackground = true;
                 thread.Start();
                 this.videoToMp4Process.WaitForExit();
+                int exitCode = this.videoToMp4Process.ExitCode;
                 this.videoToMp4Process.Close();
+                //转换失败时保留源文件
+                if (exitCode != 0)
+                {
+                    throw new Exception("ffmpeg exit code " + exitCode);
+                }
                 this.ExeCommand();
             }
             catch (Exception)
             {
-                this._isError = this.IsParse = true;
+                this._isError = this.IsParse = this.isExit = true;
             }
         }
 
@@ -80,7 +86,7 @@ namespace Common.ffmpeg {
                     string str = this.videoToMp4Process.StandardError.ReadLine();
                     if (str != null)
                     {
-                        MatchCollection matchs = Regex.Matches(str.ToLower(), @"\d+:\d+:\d+");
+                        MatchCollection matchs = Regex.Matches(str.ToLower(), @"duration: (\d+:\d+:\d+)");
                         if (matchs.Count > 0)
                         {
                             this.videoTime = GetTotalTime(matchs[0].Groups[1].Value);
@@ -88,7 +94,7 @@ namespace Common.ffmpeg {
                         matchs = Regex.Matches(str.ToLower(), @"time=(\d+:\d+:\d+)");
                         if (matchs.Count > 0)
                         {
-                            long currentTime = GetTotalTime(matchs[0].Groups[2].Value);
+                            long currentTime = GetTotalTime(matchs[0].Groups[1].Value);
                             this.progressValue = ((float)currentTime) / ((float)this.videoTime) * 100f;
                             this.progressStr = string.Format("{0}/{1}  {2}%", currentTime, this.videoTime, this.progressValue);
                             if (matchs[0].ToString().Contains("END_OF_CONVERSION_MARKER"))
@@ -128,7 +134,7 @@ namespace Common.ffmpeg {
 
         private static long GetTotalTime(string time)
         {
-            return NewC.ConvertDateTimeInt(Convert.ToDateTime(time).AddHours(8.0));
+            return (long)TimeSpan.Parse(time).TotalSeconds;
         }
     }
 }

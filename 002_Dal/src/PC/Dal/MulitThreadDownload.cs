@@ -321,7 +321,7 @@ namespace Dal
                         request.Referer = string.Format(ResourceProvider.Messages.Lookup(10478), mDownInfo.Pinfo.Av);
                     }
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                    if (tempUrl.IndexOf(url) == 0 && fileSize == 0)
+                    if (fileSize == 0)
                     {
                         fileSize = response.ContentLength;
                     }
@@ -480,7 +480,7 @@ namespace Dal
                         client.UserAgent = PublicConfig.HTTP_UserAgent;
                         request.AddHeader(ResourceProvider.Messages.Lookup(9798), string.Format(ResourceProvider.Messages.Lookup(10478), mDownInfo.Pinfo.Av));
                     }
-                    if (PublicConfig.MaxDownThreadNum > 1)
+                    if (PublicConfig.MaxDownThreadNum > 1 || length < fileSize)
                         request.AddHeader(ResourceProvider.Messages.Lookup(10768), string.Format(ResourceProvider.Messages.Lookup(10782), range[0], range[1]));
 
                     request.ResponseWriter = stream =>

@@ -124,7 +124,7 @@ namespace Common.lang
 			{"All Backtest Locked","All Backtest Locked (API DoS Protection)."},
 			{"Error BT Protected","Error Backtest {0} failed, big error, was ignored"},// {0} - Exception text
 			{ "Directional {0} Searching for DCA opportunity for side:{1}:PairIdx:{2}. Day Trading:{3} BaseCurrency:{4}.  Ledger elements:", "Directional {0} Searching for DCA opportunity for side:{1}:PairIdx:{2}. Day Trading:{3} BaseCurrency:{4}.  Ledger elements:" },	// 0 - date time stamp, 1 - matrix index low=0,high=1, 2 - marketplan matrix index, 3 - is daytadra position mode enabled?,  4 - base currency of ledger
-			{ "Directional {0} Actions dedupe index:{1}}", "Directional {0} Actions dedupe index:{1}}"},		// 0 - date time stamp, 1 - .Dedupe
+			{ "Directional {0} Actions dedupe index:{1}", "Directional {0} Actions dedupe index:{1}"},		// 0 - date time stamp, 1 - .Dedupe
 			{ "Directional {0} Sorted opportunities: {1}", "Directional {0} Sorted opportunities: {1}" },	// 0 - date time stamp, 1 - action.Dedupe
 			{ "Directional {0} No sorted opportunity found", "Directional {0} No sorted opportunity found" },	// 0 - date time stamp
 			{ "Directional {0}. Bought first currency {1} on ask", "Directional {0}. Bought first currency {1} on ask" },	// 0 - date time stamp, 1 - action.Dedupe
@@ -141,7 +141,7 @@ namespace Common.lang
 			{ "starting", "starting"},
 			{ "STEP 3 - {0}: Iteration:{1}, Candle:{2} ({3}), MarketPlan.MarketMatrix[{4}].Min{5}EndingPrice:{6}, MarketPlan.MarketMatrix[{7}].MinPmin{8}CandleIndex:{9}", "STEP 3 - {0}: Iteration:{1}, Candle:{2} ({3}), MarketPlan.MarketMatrix[{4}].Min{5}EndingPrice:{6}, MarketPlan.MarketMatrix[{7}].MinPmin{8}CandleIndex:{9}" },
 			{ "STEP 4 - MarketPlan.MarketMatrix[", "STEP 4 - MarketPlan.MarketMatrix[" },
-			{ "]Unit}.{0}{1}CandleIndex: {2}", "]Unit}.{0}{1}CandleIndex: {2}" },
+			{ "]Unit.{0}{1}CandleIndex: {2}", "]Unit.{0}{1}CandleIndex: {2}" },
 			{ "STEP 5 - MarketPlan.MarketMatrix[{0}].{1}{2}Candle", "STEP 5 - MarketPlan.MarketMatrix[{0}].{1}{2}Candle"}, // {0} - minutes per low or hi index, {1} - matrix low or hi, {2} the 'i'th period offset, eg 2, 6, 14, 26 (fibonacci ema periods)
 			{ "STEP 6 - {0}.{1}{2} = MarketPlan.MarketMatrix[", "STEP 6 - {0}.{1}{2} = MarketPlan.MarketMatrix[" },
 			{ "It was Oldest Candle:", "It was Oldest Candle:" },

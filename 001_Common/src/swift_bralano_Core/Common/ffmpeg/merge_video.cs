@@ -199,6 +199,12 @@ string configPath = PublicConfig.TempDir + "/" + PublicConfig.Random + ".config"
 			while (true) {
 				try {
 					#region 合并文件
+					//没有生成合并后的文件（ffmpeg失败）时报错，不再重试
+					if (!File.Exists(saveFilePathTmp)) {
+						isError = true;
+						errStr = "合并失败，没有生成文件：" + saveFilePathTmp;
+						break;
+					}
 					if (File.Exists(saveFilePath)) File.Delete(saveFilePath);
 
 					File.Move(saveFilePathTmp, saveFilePath);
