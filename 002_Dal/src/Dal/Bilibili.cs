@@ -303,14 +303,12 @@ namespace Dal
                 {
                     urls[i] = urlMatches[i].Groups[1].Value.Trim().Replace(LookupText(1346), "&");
                 }
-                int i1 = 0;
                 List<string> temp = new List<string>(urls);
                 foreach (string item in urls)
                 {
-                    i1 += 1;
                     if (Regex.Matches(item, LookupText(2310)).Count != 0) temp.Remove(item);
-                    list = temp.ToArray();
                 }
+                list = temp.ToArray();
                 info_m.Durls.Add(new Mode.DownInfoDurl()
                 {
                     Order = m.Groups.Count > 1 ? Convert.ToInt32(m.Groups[1].Value) : 0,
