@@ -183,7 +183,7 @@ namespace Common
 
         private static string GetString(int id)
         {
-            return (string)nyD9BHK77LXyVME0DZ.EjlPZkFCYTOR5TN4FE.PIed21dMo4(id);
+            return StringTable.Lookup(id);
         }
     }
 }

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 
-namespace nyD9BHK77LXyVME0DZ
+namespace Common
 {
     /// <summary>
     /// Common程序集的字符串表（id -> 字符串）
     /// </summary>
-    public static class EjlPZkFCYTOR5TN4FE
+    public static class StringTable
     {
         private static readonly Dictionary<int, string> Strings = new Dictionary<int, string>()
         {
@@ -35,7 +35,7 @@ namespace nyD9BHK77LXyVME0DZ
             { 91776, "{SavedSize}" }
         };
 
-        public static object PIed21dMo4(int id)
+        public static string Lookup(int id)
         {
             return Strings[id];
         }

@@ -24,8 +24,8 @@ public static class ABConvert
         }
     }
 
-    private static string AVFormat => (string)ResourceProvider.Messages.Lookup(120);
-    private static string BVFormat => (string)ResourceProvider.Messages.Lookup(134);
+    private static string AVFormat => ResourceProvider.Messages.Lookup(120);
+    private static string BVFormat => ResourceProvider.Messages.Lookup(134);
 
     public static string BVTable => _bvTable;
     //BV转AV

@@ -201,7 +201,7 @@ namespace Common.ffmpeg
 
         private static string _getString(int id)
         {
-            return (string)nyD9BHK77LXyVME0DZ.EjlPZkFCYTOR5TN4FE.PIed21dMo4(id);
+            return StringTable.Lookup(id);
         }
     }
 }

@@ -145,7 +145,7 @@ namespace Dal.bi
 
         private static string LookupString(int id)
         {
-            return (string)ResourceProvider.Messages.Lookup(id);
+            return ResourceProvider.Messages.Lookup(id);
         }
     }
 }

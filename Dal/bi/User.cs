@@ -151,7 +151,7 @@ namespace Dal.bi
 
         internal static string GetStringResource(int id)
         {
-            return (string)ResourceProvider.Messages.Lookup(id);
+            return ResourceProvider.Messages.Lookup(id);
         }
     }
 }
