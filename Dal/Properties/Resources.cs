@@ -8,18 +8,18 @@ namespace Dal.Properties
     /// </summary>
     internal static class Resources
     {
-        public static object kQbdhP3gC7() { return Glyph("0"); }
-        public static object lCYdxcBXSE() { return Glyph("1"); }
-        public static object rixdnjxk0T() { return Glyph("2"); }
-        public static object sBbdUUvn97() { return Glyph("3"); }
-        public static object NJCdFPgqNt() { return Glyph("4"); }
-        public static object NFNdQD4JOW() { return Glyph("5"); }
-        public static object wtYdeh93EM() { return Glyph("6"); }
-        public static object tnBdk4WCol() { return Glyph("7"); }
-        public static object MOOdCeF0eR() { return Glyph("8"); }
-        public static object Nr6d0lwfcV() { return Glyph("9"); }
-        public static object huJE7YPFk() { return Glyph("plus"); }
-        public static object _ { get { return Glyph("minus"); } }
+        public static Bitmap Digit0() { return Glyph("0"); }
+        public static Bitmap Digit1() { return Glyph("1"); }
+        public static Bitmap Digit2() { return Glyph("2"); }
+        public static Bitmap Digit3() { return Glyph("3"); }
+        public static Bitmap Digit4() { return Glyph("4"); }
+        public static Bitmap Digit5() { return Glyph("5"); }
+        public static Bitmap Digit6() { return Glyph("6"); }
+        public static Bitmap Digit7() { return Glyph("7"); }
+        public static Bitmap Digit8() { return Glyph("8"); }
+        public static Bitmap Digit9() { return Glyph("9"); }
+        public static Bitmap Plus() { return Glyph("plus"); }
+        public static Bitmap Minus { get { return Glyph("minus"); } }
 
         private static Bitmap Glyph(string name)
         {

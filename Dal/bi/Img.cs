@@ -98,18 +98,18 @@ namespace Dal.bi
         {
             if (_okDict.Count == 0)
             {
-                _okDict.Add(LookupString(2504), SplitToStrings((Bitmap)Resources.kQbdhP3gC7()));
-                _okDict.Add(LookupString(12248), SplitToStrings((Bitmap)Resources.lCYdxcBXSE()));
-                _okDict.Add(LookupString(5936), SplitToStrings((Bitmap)Resources.rixdnjxk0T()));
-                _okDict.Add(LookupString(5930), SplitToStrings((Bitmap)Resources.sBbdUUvn97()));
-                _okDict.Add(LookupString(4898), SplitToStrings((Bitmap)Resources.NJCdFPgqNt()));
-                _okDict.Add(LookupString(12264), SplitToStrings((Bitmap)Resources.NFNdQD4JOW()));
-                _okDict.Add(LookupString(12270), SplitToStrings((Bitmap)Resources.wtYdeh93EM()));
-                _okDict.Add(LookupString(12276), SplitToStrings((Bitmap)Resources.tnBdk4WCol()));
-                _okDict.Add(LookupString(12282), SplitToStrings((Bitmap)Resources.MOOdCeF0eR()));
-                _okDict.Add(LookupString(12288), SplitToStrings((Bitmap)Resources.Nr6d0lwfcV()));
-                _okDict.Add(LookupString(11538), SplitToStrings((Bitmap)Resources.huJE7YPFk()));
-                _okDict.Add(LookupString(8292), SplitToStrings((Bitmap)Resources._));
+                _okDict.Add(LookupString(2504), SplitToStrings(Resources.Digit0()));
+                _okDict.Add(LookupString(12248), SplitToStrings(Resources.Digit1()));
+                _okDict.Add(LookupString(5936), SplitToStrings(Resources.Digit2()));
+                _okDict.Add(LookupString(5930), SplitToStrings(Resources.Digit3()));
+                _okDict.Add(LookupString(4898), SplitToStrings(Resources.Digit4()));
+                _okDict.Add(LookupString(12264), SplitToStrings(Resources.Digit5()));
+                _okDict.Add(LookupString(12270), SplitToStrings(Resources.Digit6()));
+                _okDict.Add(LookupString(12276), SplitToStrings(Resources.Digit7()));
+                _okDict.Add(LookupString(12282), SplitToStrings(Resources.Digit8()));
+                _okDict.Add(LookupString(12288), SplitToStrings(Resources.Digit9()));
+                _okDict.Add(LookupString(11538), SplitToStrings(Resources.Plus()));
+                _okDict.Add(LookupString(8292), SplitToStrings(Resources.Minus));
             }
 
             var findedImages =
