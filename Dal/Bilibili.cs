@@ -45,8 +45,7 @@ namespace Dal
             string param = string.Format(LookupText(142), av, page, Common.NewC.ConvertDateTimeInt(DateTime.Now));
             string url = string.Concat(new string[] { Common.PublicConfig.HttpProt, LookupText(334), param, LookupText(388), Common.NewC.GetMd5(param + LookupText(404), false).ToLower() });
             string jsonString = Common.NewC.GET_HTTP(url, string.Empty, Common.PublicConfig.Debug);
-            bool debug = Common.PublicConfig.Debug;
-            if (debug)
+            if (Common.PublicConfig.Debug)
             {
                 try
                 {
@@ -333,19 +332,19 @@ namespace Dal
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static void StoreParseType(int a, object o)
+        private static void StoreParseType(int cid, string parseType)
         {
-            if (!Common.PublicVar.ParseType.ContainsKey(a))
+            if (!Common.PublicVar.ParseType.ContainsKey(cid))
             {
-                Common.PublicVar.ParseType.Add(a, (string)o);
+                Common.PublicVar.ParseType.Add(cid, parseType);
             }
-            else Common.PublicVar.ParseType[a] = (string)o;
+            else Common.PublicVar.ParseType[cid] = parseType;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static string GetParseTypeValue(int a)
+        private static string GetParseTypeValue(int cid)
         {
-            return Common.PublicVar.ParseType.ContainsKey(a) ? Common.PublicVar.ParseType[a] : LookupText(1632);
+            return Common.PublicVar.ParseType.ContainsKey(cid) ? Common.PublicVar.ParseType[cid] : LookupText(1632);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -355,21 +354,21 @@ namespace Dal
             if (pinfo.Quality == 112 && !is1080P) pinfo.Quality = 80;
             if (pinfo.Cids != null && pinfo.Cids.Length != 0)
             {
-                backInfo = GetDownInfo(pinfo.Av, (object)pinfo.Cids, pinfo.IsMp4, pinfo.Quality, (string)pinfo.Provinces, is1080P);
+                backInfo = GetDownInfo(pinfo.Av, pinfo.Cids, pinfo.IsMp4, pinfo.Quality, pinfo.Provinces, is1080P);
             }
             else if (pinfo.Cid > 0)
             {
-                backInfo = GetDownInfo(pinfo.Av, (object)pinfo.Cid, pinfo.IsMp4, pinfo.Quality, (string)pinfo.Provinces, is1080P);
+                backInfo = GetDownInfo(pinfo.Av, pinfo.Cid, pinfo.IsMp4, pinfo.Quality, pinfo.Provinces, is1080P);
             }
             if (backInfo.Durls != null && backInfo.Durls.Count != 0) return backInfo;
             if (pinfo.AnimeCid > 0)
             {
-                return GetDownInfo(pinfo.Av, (object)pinfo.AnimeCid, pinfo.IsMp4, pinfo.Quality, (string)pinfo.Provinces, is1080P);
+                return GetDownInfo(pinfo.Av, pinfo.AnimeCid, pinfo.IsMp4, pinfo.Quality, pinfo.Provinces, is1080P);
             }
             pinfo.AnimeCid = GetAnimeCIDForAv(pinfo.Av);
             if (pinfo.AnimeCid > 0)
             {
-                backInfo = GetDownInfo(pinfo.Av, (object)pinfo.AnimeCid, pinfo.IsMp4, pinfo.Quality, (string)pinfo.Provinces, is1080P);
+                backInfo = GetDownInfo(pinfo.Av, pinfo.AnimeCid, pinfo.IsMp4, pinfo.Quality, pinfo.Provinces, is1080P);
             }
             return backInfo;
         }
@@ -379,8 +378,7 @@ namespace Dal
         {
             if (mid < 0)
             {
-                Mode.BiliUserInfo _bi = Common.PublicVar.UserInfo;
-                mid = _bi.Mid;
+                mid = Common.PublicVar.UserInfo.Mid;
             }
             string urlFolderList = $"{Common.PublicConfig.HttpProt}api.bilibili.com/x/v3/fav/folder/created/list-all?up_mid={mid}";
             string strFolders = Common.NewC.GET_HTTP(urlFolderList, Common.PublicConfig.BilibiliCookie, false);
@@ -472,8 +470,7 @@ namespace Dal
         {
             if (Mid < 0)
             {
-                Mode.BiliUserInfo _bi = Common.PublicVar.UserInfo;
-                Mid = _bi.Mid;
+                Mid = Common.PublicVar.UserInfo.Mid;
             }
             int page = 0;
             string urlInFolder = $"{Common.PublicConfig.HttpProt}api.bilibili.com/x/space/navnum?mid={Mid}";
@@ -544,32 +541,31 @@ namespace Dal
             if (mc.Count == 0) mc = Regex.Matches(_tempStr, LookupText(3616));
             if (mc.Count == 0) mc = Regex.Matches(_tempStr, LookupText(3646));
             if (mc.Count == 0) return -2;
-            int v = Convert.ToInt32(mc[0].Groups[1].Value);
-            return v;
+            return Convert.ToInt32(mc[0].Groups[1].Value);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static Dictionary<string, object> GetSeasonResult(int a, Mode.CheckResult.CheckType o)
+        private static Dictionary<string, object> GetSeasonResult(int mediaId, Mode.CheckResult.CheckType type)
         {
-            string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?media_id={a}";
+            string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?media_id={mediaId}";
             string _strAnimeInfo = Common.NewC.GET_HTTP(_url, "", false);
             _strAnimeInfo = _strAnimeInfo.Replace("\\\"", string.Empty).Replace("\\", "");
             return (Dictionary<string, object>)Common.JsonToDictionary.JsonToObject<Dictionary<string, object>>(_strAnimeInfo)["result"];
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static int FetchSeasonId(int a)
+        private static int FetchSeasonId(int mediaId)
         {
-            string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?media_id={a}";
+            string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?media_id={mediaId}";
             string _strAnimeInfo = Common.NewC.GET_HTTP(_url, "", false);
             Dictionary<string, object> result = (Dictionary<string, object>)Common.JsonToDictionary.JsonToObject<Dictionary<string, object>>(_strAnimeInfo)["result"];
             return Convert.ToInt32(result["season_id"]);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static int FetchEpisodeIdFromPage(int a)
+        private static int FetchMediaId(int seasonId)
         {
-            string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?season_id={a}";
+            string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?season_id={seasonId}";
             string _strAnimeInfo = Common.NewC.GET_HTTP(_url, "", false);
             return Convert.ToInt32(Common.NewC.GetString(_strAnimeInfo, "\"media_id\":", ",", false, 0));
         }
@@ -577,51 +573,51 @@ namespace Dal
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Mode.BiliSP GetAnimeDownString(int animeId, Mode.CheckResult.CheckType CRType)
         {
-            int params1, params2;
+            int seasonId, mediaId;
             bool season = CRType == Mode.CheckResult.CheckType.Anime;
             if (season)
             {
-                params2 = animeId;
-                params1 = FetchSeasonId(params2);
+                mediaId = animeId;
+                seasonId = FetchSeasonId(mediaId);
             }
             else
             {
-                params1 = animeId;
-                params2 = FetchEpisodeIdFromPage(params1);
+                seasonId = animeId;
+                mediaId = FetchMediaId(seasonId);
             }
-            Dictionary<string, object> json = GetSeasonResult(params2, CRType);
+            Dictionary<string, object> json = GetSeasonResult(mediaId, CRType);
             if (json == null) return null;
             Mode.BiliSP anime = new Mode.BiliSP();
-            anime.SeasonId = params1;
-            anime.MediaId = params2;
-            anime.Title = ((object)Common.NewC.GetDicValue(json, LookupText(2856))).ToString();
-            anime.Cover = ((object)Common.NewC.GetDicValue(json, "cover")).ToString();
-            anime.Description = ((object)Common.NewC.GetDicValue(json, "evaluate")).ToString().Replace(System.Environment.NewLine, "").Replace(LookupText(4046), "").Replace(LookupText(4052), "");
+            anime.SeasonId = seasonId;
+            anime.MediaId = mediaId;
+            anime.Title = Common.NewC.GetDicValue(json, LookupText(2856)).ToString();
+            anime.Cover = Common.NewC.GetDicValue(json, "cover").ToString();
+            anime.Description = Common.NewC.GetDicValue(json, "evaluate").ToString().Replace(System.Environment.NewLine, "").Replace(LookupText(4046), "").Replace(LookupText(4052), "");
             anime.IsFinish = json.ContainsKey("is_finish") ? Convert.ToInt32(json["is_finish"]) : 0;
             anime.IsStared = json.ContainsKey("follow") ? Convert.ToInt32(json["follow"]) : 0;
-            anime.Weekday = ((object)Common.NewC.GetDicValue(json, "dm_image")).ToString() == "" ? 0 : Convert.ToInt32((object)Common.NewC.GetDicValue(json, "dm_image"));
-            anime.CreateTime = ((object)Common.NewC.GetDicValue(json, "ts")).ToString();
+            anime.Weekday = Common.NewC.GetDicValue(json, "dm_image").ToString() == "" ? 0 : Convert.ToInt32(Common.NewC.GetDicValue(json, "dm_image"));
+            anime.CreateTime = Common.NewC.GetDicValue(json, "ts").ToString();
             anime.Season = !json.ContainsKey("seasons") ? null : json["seasons"] != null && json["seasons"].GetType() == typeof(ArrayList) ? (ArrayList)json["seasons"] : null;
             if (anime.Title == "")
             {
-                anime.Title = ((object)Common.NewC.GetDicValue(json, LookupText(4160))).ToString();
+                anime.Title = Common.NewC.GetDicValue(json, LookupText(4160)).ToString();
             }
             anime.Provinces = Common.NewC.GetProvinces(anime.Title);
             return ToAnimeSp(anime);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static Mode.BiliSP ToAnimeSp(Mode.BiliSP a)
+        private static Mode.BiliSP ToAnimeSp(Mode.BiliSP bangumi)
         {
-            string url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?season_id={a.SeasonId}", season;
+            string url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?season_id={bangumi.SeasonId}", season;
             season = Common.NewC.GET_HTTP(url, "", false);
             Dictionary<string, object> review = (Dictionary<string, object>)Common.JsonToDictionary.JsonToObject<Dictionary<string, object>>(season)["result"];
             review = review[LookupText(4312)] as Dictionary<string, object>;
-            a.Episodes = review["episodes"] as ArrayList;
-            url = $"{Common.PublicConfig.HttpProt}bangumi.bilibili.com/view/web_api/season?season_id={a.SeasonId}";
+            bangumi.Episodes = review["episodes"] as ArrayList;
+            url = $"{Common.PublicConfig.HttpProt}bangumi.bilibili.com/view/web_api/season?season_id={bangumi.SeasonId}";
             season = Common.NewC.GET_HTTP(url, "", false);
             Dictionary<string, object> json = Common.JsonToDictionary.JsonToObject<Dictionary<string, object>>(season);
-            foreach (object item in (ArrayList)a.Episodes)
+            foreach (object item in bangumi.Episodes)
             {
                 Dictionary<string, object> anime = item as Dictionary<string, object>;
                 if (!anime.ContainsKey("aid") && anime.ContainsKey("title"))
@@ -638,16 +634,16 @@ namespace Dal
                 if (anime.ContainsKey("cid")) anime["cid"] = cid;
                 else anime.Add("cid", cid);
             }
-            return a;
+            return bangumi;
         }
 
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static int FindEpisodeCid(System.Collections.Generic.Dictionary<string, object> a, object o)
+        private static int FindEpisodeCid(Dictionary<string, object> json, string episodeId)
         {
-            foreach (Dictionary<string, object> item in (ArrayList)a["result"])
+            foreach (Dictionary<string, object> item in (ArrayList)json["result"])
             {
-                if (item["id"].ToString() == (string)o)
+                if (item["id"].ToString() == episodeId)
                 {
                     return Convert.ToInt32(item["cid"]);
                 }
@@ -703,19 +699,17 @@ namespace Dal
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static string GetWebPlayUrl(int a, int o, int s, bool t = true)
+        private static string GetWebPlayUrl(int av, int cid, int qu, bool isMp4 = true)
         {
-            if (s == -1) s = 112;
-            string url = Common.PublicConfig.HttpProt + string.Format(LookupText(5052), ABConvert.ToBVString((ulong)a), o, s, Common.NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
-            return url;
+            if (qu == -1) qu = 112;
+            return Common.PublicConfig.HttpProt + string.Format(LookupText(5052), ABConvert.ToBVString((ulong)av), cid, qu, Common.NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static string GetWebPlayUrl2(int a, int o, int s, bool t = true)
+        private static string GetWebPlayUrl2(int av, int cid, int qu, bool isMp4 = true)
         {
-            if (s == -1) s = 112;
-            string url = Common.PublicConfig.HttpProt + string.Format(LookupText(5266), ABConvert.ToBVString((ulong)a), o, s, Common.NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
-            return url;
+            if (qu == -1) qu = 112;
+            return Common.PublicConfig.HttpProt + string.Format(LookupText(5266), ABConvert.ToBVString((ulong)av), cid, qu, Common.NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -745,8 +739,7 @@ namespace Dal
             }
             string query = str.ToString().Substring(0, str.Length - 1);
             string sign = ComputeMd5Hash(Encoding.UTF8.GetBytes(query + appSecret)).ToLower();
-            string ar = string.Concat(new string[] { Common.PublicConfig.HttpProt, LookupText(5476), query, LookupText(388), sign });
-            return ar;
+            return string.Concat(new string[] { Common.PublicConfig.HttpProt, LookupText(5476), query, LookupText(388), sign });
         }
 
         /// <summary>
@@ -803,15 +796,14 @@ namespace Dal
             }
             string query = temp.ToString().Substring(0, temp.Length - 1);
             string sign = Common.NewC.GetMd5(query + appSecret, false).ToLower();
-            string url = string.Concat(new string[] { Common.PublicConfig.HttpProt, LookupText(5942), query, LookupText(388), sign });
-            return url;
+            return string.Concat(new string[] { Common.PublicConfig.HttpProt, LookupText(5942), query, LookupText(388), sign });
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static string ComputeMd5Hash(byte[] a)
+        private static string ComputeMd5Hash(byte[] bytes)
         {
             string s = "";
-            foreach (var n in MD5.Create().ComputeHash(a))
+            foreach (var n in MD5.Create().ComputeHash(bytes))
             {
                 s = string.Concat(s, n.ToString("x2"));
             }
@@ -829,22 +821,22 @@ namespace Dal
                 string getInfo = Common.NewC.GET_HTTP(av2cid, Common.PublicConfig.BilibiliCookie, false);
                 getInfo = getInfo.Replace(@"\", "");
                 getInfo = Regex.Match(getInfo, "jp_url\":\"(\\d+)\"").Groups[1].Value;
-                int longTime = string.IsNullOrEmpty(getInfo) ? -1 : Convert.ToInt32(getInfo);
-                if (longTime == -1)
+                int seasonId = string.IsNullOrEmpty(getInfo) ? -1 : Convert.ToInt32(getInfo);
+                if (seasonId == -1)
                 {
                     return 0;
                 }
-                string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?season_id={longTime}&_next=1&_={Common.NewC.ConvertDateTimeInt(DateTime.Now)}";
+                string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?season_id={seasonId}&_next=1&_={Common.NewC.ConvertDateTimeInt(DateTime.Now)}";
                 string _jsonAnime = Common.NewC.GET_HTTP(_url, Common.PublicConfig.BilibiliCookie, false);
                 _jsonAnime = Common.NewC.GetString(_jsonAnime, @"{""char_ip_act"":", ",\"badge_info", false, 0);
                 Dictionary<string, object> dicAnime = Common.JsonToDictionary.JsonToObject<Dictionary<string, object>>(_jsonAnime);
                 if (dicAnime["result"] is Dictionary<string, object> result && result["episodes"] is ArrayList episodes)
                 {
-                    foreach (Dictionary<string, object> item10 in episodes)
+                    foreach (Dictionary<string, object> episode in episodes)
                     {
-                        if (item10["aid"].ToString() == av.ToString())
+                        if (episode["aid"].ToString() == av.ToString())
                         {
-                            return Convert.ToInt32(item10["id"]);
+                            return Convert.ToInt32(episode["id"]);
                         }
                     }
                 }
