@@ -34,7 +34,7 @@ namespace Common
             DateTime beforDT = System.DateTime.Now;
             try
             {
-                return (string)GetHttpResult(url, cookie);
+                return GetHttpResult(url, cookie);
             }
             catch (Exception e)
             {
@@ -73,31 +73,26 @@ namespace Common
         /// <summary>
         /// HTTP GET 取回结果
         /// </summary>
-        /// <param name="d">网址</param>
-        /// <param name="o">cookie</param>
+        /// <param name="url">网址</param>
+        /// <param name="cookie">cookie</param>
         /// <returns></returns>
-        static string GetHttpResult(object d, object o)
+        static string GetHttpResult(string url, string cookie)
         {
-            RestClient httpClient;
-            Uri uri;
-            RestRequest request;
-            httpClient = new RestClient((string)d);
+            var httpClient = new RestClient(url);
             httpClient.UserAgent = PublicConfig.HTTP_UserAgent;
             httpClient.ReadWriteTimeout = 15000;
             httpClient.Timeout = 15000;
-            uri = new Uri((string)d);
-            request = new RestRequest(Method.GET);
+            var uri = new Uri(url);
+            var request = new RestRequest(Method.GET);
             request.AddHeader("Accept-Language", "zh-CN");
             request.AddHeader("Origin", uri.Scheme + "://" + uri.Host);
-            string[] cookies = ((string)o).Split(';');
+            string[] cookies = cookie.Split(';');
             foreach (string c in cookies)
             {
                 try
                 {
                     string[] keys_values = c.Split('=');
-                    bool ContainsSubName;
-                    ContainsSubName = keys_values[0].Contains("Path");
-                    if (!ContainsSubName)
+                    if (!keys_values[0].Contains("Path"))
                         request.AddCookie(keys_values[0].Trim(), keys_values[1].Trim());
                 }
                 catch { }
@@ -105,13 +100,13 @@ namespace Common
             var response = httpClient.Execute(request);
             return response.Content;
         }
-        static string POST(object d, object o, object p)
+        static string POST(string url, string postData, string cookie)
         {
-            var httpClient = new RestClient((string)d);
+            var httpClient = new RestClient(url);
             var request = new RestRequest(Method.POST);
             request.AddHeader("Content-Type", "application/x-www-form-urlencoded");
             request.AddHeader("Accept-Language", "zh-CN");
-            string[] cookies = ((string)p).Split(';');
+            string[] cookies = cookie.Split(';');
             foreach (string c in cookies)
             {
                 try
@@ -123,7 +118,7 @@ namespace Common
                 {
                 }
             }
-            request.AddParameter("application/x-www-form-urlencoded", o, ParameterType.RequestBody);
+            request.AddParameter("application/x-www-form-urlencoded", postData, ParameterType.RequestBody);
             var response = httpClient.Execute(request);
             return response.Content;
         }
@@ -309,9 +304,9 @@ namespace Common
         /// <summary>
         /// 得到一个字符串的Md5值
         /// </summary>
-        static string GetMd5Des(object d)
+        static string GetMd5Des(string str)
         {
-            byte[] bytes = Encoding.GetEncoding("UTF-8").GetBytes((string)d);
+            byte[] bytes = Encoding.GetEncoding("UTF-8").GetBytes(str);
             MD5 md5 = new MD5CryptoServiceProvider();
             byte[] result = md5.ComputeHash(bytes);
             return result.Aggregate(string.Empty, (current, t) => current + t.ToString("x2"));
@@ -564,8 +559,8 @@ namespace Common
         {
             try
             {
-                byte[] buff = (byte[])(System.Text.Encoding.Default.GetBytes(original));
-                byte[] kb = (byte[])(System.Text.Encoding.Default.GetBytes(key));
+                byte[] buff = System.Text.Encoding.Default.GetBytes(original);
+                byte[] kb = System.Text.Encoding.Default.GetBytes(key);
                 return (Convert.ToBase64String(Encrypt(buff, kb)));
             }
             catch (Exception e)
@@ -584,9 +579,9 @@ namespace Common
         {
             try
             {
-                byte[] e = (byte[])(Convert.FromBase64String(encrypted));
-                byte[] kb = (byte[])(System.Text.Encoding.Default.GetBytes(key));
-                return ((string)(encoding.GetString(Decrypt(e, kb))));
+                byte[] e = Convert.FromBase64String(encrypted);
+                byte[] kb = System.Text.Encoding.Default.GetBytes(key);
+                return encoding.GetString(Decrypt(e, kb));
             }
             catch
             {
@@ -1095,7 +1090,7 @@ namespace Common
             {
                 str_HardDiskName = str_HardDiskName.Substring(0, 1);
             }
-            HardDiskSpace = 2147483647;
+            HardDiskSpace = int.MaxValue;
             str_HardDiskName = str_HardDiskName.ToUpper() + ":\\";
             DriveInfo[] drives = System.IO.DriveInfo.GetDrives();
             foreach (DriveInfo drive in drives)
@@ -1120,7 +1115,7 @@ namespace Common
             {
                 str_HardDiskName = str_HardDiskName.Substring(0, 1);
             }
-            HardDiskSpace = 2147483647;
+            HardDiskSpace = int.MaxValue;
             str_HardDiskName = str_HardDiskName.ToUpper() + ":\\";
             DriveInfo[] drives = System.IO.DriveInfo.GetDrives();
             foreach (DriveInfo drive in drives)

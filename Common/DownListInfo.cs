@@ -21,9 +21,8 @@ namespace Common{
                 if(_DownListInfoList.Count==0){
 
                     try{
-                        var flag=FileExists(PublicConfig.DownInfoPath);
-                        if(flag){
-                            List<JJDownInfo> DownListInfo=JsonToDictionary.JsonToObject<List<JJDownInfo>>((string)ReadAllText(PublicConfig.DownInfoPath,getUTF8Encoding()));
+                        if(FileExists(PublicConfig.DownInfoPath)){
+                            List<JJDownInfo> DownListInfo=JsonToDictionary.JsonToObject<List<JJDownInfo>>(ReadAllText(PublicConfig.DownInfoPath,getUTF8Encoding()));
                             if((DownListInfo==null)){
                                 DownListInfo=new List<JJDownInfo>();
                             }
@@ -112,27 +111,27 @@ namespace Common{
         #pragma warning restore            
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static bool FileExists(object path)
+        internal static bool FileExists(string path)
         {
-            return File.Exists((string)path);
+            return File.Exists(path);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object getUTF8Encoding()
+        internal static Encoding getUTF8Encoding()
         {
             return Encoding.UTF8;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object ReadAllText(object path, object encoding)
+        internal static string ReadAllText(string path, Encoding encoding)
         {
-            return File.ReadAllText((string)path, (Encoding)encoding);
+            return File.ReadAllText(path, encoding);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void WriteAllText(object path, object contents, object encoding)
+        internal static void WriteAllText(string path, string contents, Encoding encoding)
         {
-            File.WriteAllText((string)path, (string)contents, (Encoding)encoding);
+            File.WriteAllText(path, contents, encoding);
         }
     }
 }

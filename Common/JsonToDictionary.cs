@@ -29,8 +29,7 @@ namespace Common
             {
                 var strTypeCollection = Regex.Matches(JsonData, "\\{(.|\\n)*?\\}");
                 var list = strTypeCollection.Cast<Match>().Select(listItem => ToDictionary(listItem.ToString())).ToList();
-                var jsonList = list as object;
-                dict.Add("Tables", jsonList);
+                dict.Add("Tables", list);
             }
             else
             {
@@ -46,7 +45,7 @@ namespace Common
                         {
                             var strTypeCollection = Regex.Matches(eve.Groups[2].ToString(), "\\{(.|\\n)*?\\}");
                             var list = strTypeCollection.Cast<Match>().Select(listItem => ToDictionary(listItem.ToString())).ToList();
-                            obj = list as object;
+                            obj = list;
                         }
                         else if (eve.Groups[2].ToString().ToLower() == "null")
                             obj = null;
@@ -99,8 +98,7 @@ namespace Common
             {
                 var strTypeCollection = Regex.Matches(jsonData, "\\{(.|\\n)*?\\}");
                 var list = strTypeCollection.Cast<Match>().Select(listItem => NewToDictionary(listItem.ToString())).ToList();
-                var jsonList = list as object;
-                dict.Add("Tables", jsonList);
+                dict.Add("Tables", list);
             }
             else
             {
@@ -116,7 +114,7 @@ namespace Common
                         {
                             var strTypeCollection = Regex.Matches(eve.Groups[2].ToString(), "\\{(.|\\n)*?\\}");
                             var list = strTypeCollection.Cast<Match>().Select(listItem => NewToDictionary(listItem.ToString())).ToList();
-                            obj = list as object;
+                            obj = list;
                         }
                         else if (eve.Groups[2].ToString().ToLower() == "null")
                             obj = null;
@@ -187,7 +185,7 @@ namespace Common
             try
             {
                 var rows = dataTable.Rows.Cast<DataRow>().Select(dr => dataTable.Columns.Cast<DataColumn>().ToDictionary(dc => dc.ColumnName, dc => dr[dc.ColumnName])).ToList();
-                return (string)ObjectToJson(rows);
+                return ObjectToJson(rows);
             }
             catch
             {

@@ -181,7 +181,7 @@ namespace Common
         public static string Random
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return PublicVar.Random.NextDouble().ToString((IFormatProvider)CultureInfo.InvariantCulture).Substring(2); }
+            get { return PublicVar.Random.NextDouble().ToString(CultureInfo.InvariantCulture).Substring(2); }
         }
 
         public static string RandomMinute

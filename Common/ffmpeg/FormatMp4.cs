@@ -71,9 +71,8 @@ namespace Common.ffmpeg
             ToolFilePath = PublicConfig.FFMPEGFilePath;
             msTotallong = 0;
             p = new Process();
-            string _tempFilePath = _fromFilePath + ("." + new { str = "mp4" }.str);
-            bool _isExistsTempFile = File.Exists(_tempFilePath);
-            if (_isExistsTempFile)
+            string _tempFilePath = _fromFilePath + ".mp4";
+            if (File.Exists(_tempFilePath))
             {
                 File.Delete(_tempFilePath);
             }
