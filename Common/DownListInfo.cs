@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Mode;
 using System.IO;
 using System.Text;
-using System.Runtime.CompilerServices;
 
 
 namespace Common{
@@ -15,8 +14,6 @@ namespace Common{
         private static List<JJDownInfo> _DownListInfoList=new List<JJDownInfo>();
 
         public static List<JJDownInfo> DownListInfoList{
-            [MethodImpl(MethodImplOptions.NoInlining)]
-
             get{
                 if(_DownListInfoList.Count==0){
 
@@ -43,7 +40,6 @@ namespace Common{
         /// <summary>  
         /// 添加/修改数据  
         /// </summary>  
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Set(JJDownInfo Info){
             if(!Start){
                 return;
@@ -74,7 +70,6 @@ namespace Common{
         /// <summary>  
         /// 删除指定数据  
         /// </summary>  
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Del(JJDownInfo Info){
             if(!Start){
                 return;
@@ -99,7 +94,6 @@ namespace Common{
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void DataUpdate(){
             try{
                 string DownInfo=JsonToDictionary.ObjectToJson(_DownListInfoList);
@@ -110,25 +104,21 @@ namespace Common{
         }
         #pragma warning restore            
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool FileExists(string path)
         {
             return File.Exists(path);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static Encoding getUTF8Encoding()
         {
             return Encoding.UTF8;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string ReadAllText(string path, Encoding encoding)
         {
             return File.ReadAllText(path, encoding);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void WriteAllText(string path, string contents, Encoding encoding)
         {
             File.WriteAllText(path, contents, encoding);

@@ -9,13 +9,11 @@ using System.Windows.Media.Effects;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Security.Principal;
-using System.Runtime.CompilerServices;
 
 namespace Common
 {
     public static class History
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void AddHistory(int av, string type, string value)
         {
             try
@@ -54,7 +52,6 @@ namespace Common
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DeleteAllHistory()
         {
             PublicVar.Histroy.Clear();
@@ -62,7 +59,6 @@ namespace Common
             SaveHistory();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DeleteHistory(string Key)
         {
             PublicVar.Histroy.Remove(Key);
@@ -70,7 +66,6 @@ namespace Common
             SaveHistory();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SaveHistory()
         {
             try

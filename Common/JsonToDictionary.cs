@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web.Script.Serialization;
@@ -20,7 +19,6 @@ namespace Common
         /// <param name="JsonData"></param>
         /// <returns></returns>
         //convert strJSON To Dictionary
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Dictionary<string, object> ToDictionary(string JsonData)
         {
             var dict = new Dictionary<string, object>();
@@ -89,7 +87,6 @@ namespace Common
         /// </summary>
         /// <param name="jsonData"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Dictionary<string, object> NewToDictionary(string jsonData)
         {
             var dict = new Dictionary<string, object>();
@@ -159,7 +156,6 @@ namespace Common
         /// <typeparam name="T"></typeparam>
         /// <param name="jsonText"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static T JsonToObject<T>(string jsonText)
         {
             var seralizer = new JavaScriptSerializer();
@@ -179,7 +175,6 @@ namespace Common
         /// </summary>
         /// <param name="dataTable">DataTable to be converted</param>
         /// <returns>Json formatted Data</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DataTableToJson(DataTable dataTable)
         {
             try
@@ -193,7 +188,6 @@ namespace Common
             }
         }
         // Convert Object to Json
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ObjectToJson(object obj)
         {
             var serializer = new JavaScriptSerializer();
@@ -210,7 +204,6 @@ namespace Common
 
 
         // Convert Json string into Xml string
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Json2Xml(string str)
         {
             var js = JsonConvert.DeserializeXmlNode(str, "Root");
@@ -222,7 +215,6 @@ namespace Common
         /// </summary>
         /// <param name="value"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static string DecodeEscapedCharacters(string value)
         {
             var matches = Regex.Matches(value, "%u([0-9a-f]{2})([0-9a-f]{2})",

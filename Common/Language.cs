@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Forms;
 using System.ComponentModel.Design;
 using System.Security.Principal;
-using System.Runtime.CompilerServices;
 
 namespace Common
 {
@@ -40,7 +39,6 @@ namespace Common
         /// </summary>
         /// <param name="Key"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetMsg(string Key)
         {
             try
@@ -104,7 +102,6 @@ namespace Common
 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void LanguageGeneration()
         {
             try

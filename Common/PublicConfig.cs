@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -44,7 +43,6 @@ namespace Common
 
         public static string FFMPEGFileMD5
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 if (PublicConfig.ffmpegFileMD5 == string.Empty)
@@ -52,7 +50,6 @@ namespace Common
                 return PublicConfig.ffmpegFileMD5;
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 PublicConfig.ffmpegFileMD5 = value;
@@ -180,19 +177,16 @@ namespace Common
 
         public static string Random
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return PublicVar.Random.NextDouble().ToString(CultureInfo.InvariantCulture).Substring(2); }
         }
 
         public static string RandomMinute
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return DateTime.Now.ToString("yyyyMMddHHmm"); }
         }
 
         public static string BilibiliCookie
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 try
@@ -206,7 +200,6 @@ namespace Common
                 return PublicConfig.bilibiliCookie;
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 PublicConfig.bilibiliCookie = value;
@@ -224,7 +217,6 @@ namespace Common
         }
         public static string LogData
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 string str = PublicConfig.logData;
@@ -232,7 +224,6 @@ namespace Common
                 return str;
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 if (!PublicConfig.ShowLog)
@@ -242,7 +233,6 @@ namespace Common
                 PublicConfig.logData = value;
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static string RandomNumber(int min, int max)
         {
             return new System.Random().Next(min, max).ToString();

@@ -21,7 +21,6 @@ namespace Dal
             "视频不见了","视频审核不通过"
         };
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static bool CheckJson(object json)
         {
             return FilterStrings.Any(((string)json).Contains);
@@ -31,13 +30,11 @@ namespace Dal
 
         private static readonly string HD_RegxString = @"<durl><order>(\d+)</order><length>(\d+)</length><size>(\d+)</size>.+?</durl>";
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static string LookupText(int index)
         {
             return ResourceProvider.Messages.Lookup(index);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Mode.BiliVideo GetVideoInfo(int av, int page = 1)
         {
             bool isNeedChange = true;
@@ -100,7 +97,6 @@ namespace Dal
             return backInfo;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static MatchCollection ParseDurls(string Xmls, int Qu, out string[] Provinces)
         {
             MatchCollection mc;
@@ -149,7 +145,6 @@ namespace Dal
             return mc;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Mode.BiliDownInfo GetDownInfo(int Av, object Cid, bool IsMp4 = true, int Qu = -1, string Provinces = "", bool needBigVip = false)
         {
             int cid = 0;
@@ -331,7 +326,6 @@ namespace Dal
             return info_m;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void StoreParseType(int cid, string parseType)
         {
             if (!Common.PublicVar.ParseType.ContainsKey(cid))
@@ -341,13 +335,11 @@ namespace Dal
             else Common.PublicVar.ParseType[cid] = parseType;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static string GetParseTypeValue(int cid)
         {
             return Common.PublicVar.ParseType.ContainsKey(cid) ? Common.PublicVar.ParseType[cid] : LookupText(1632);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Mode.BiliDownInfo GetDownInfo(Mode.BiliPInfo pinfo, bool is1080P = false)
         {
             Mode.BiliDownInfo backInfo = new Mode.BiliDownInfo();
@@ -373,7 +365,6 @@ namespace Dal
             return backInfo;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Dictionary<string, Dictionary<string, string>> GetFolderList(int mid = -1)
         {
             if (mid < 0)
@@ -413,7 +404,6 @@ namespace Dal
             return backList;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Dictionary<string, Dictionary<string, string>> GetFolderVideo(Dictionary<string, Dictionary<string, string>> fidArry, string inputCode, bool filter = false)
         {
             if (Convert.ToInt32(inputCode) > fidArry.Count) return null;
@@ -465,7 +455,6 @@ namespace Dal
 
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Dictionary<string, Dictionary<string, string>> GetUpVideoList(int Mid = -1)
         {
             if (Mid < 0)
@@ -524,7 +513,6 @@ namespace Dal
         /// <param name="EpID"></param>
         /// <param name="typeCode">返回信息</param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static int EpToAnimeID(int EpID, out Mode.CheckResult.CheckType typeCode)
         {
             typeCode = Mode.CheckResult.CheckType.Error;
@@ -544,7 +532,6 @@ namespace Dal
             return Convert.ToInt32(mc[0].Groups[1].Value);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static Dictionary<string, object> GetSeasonResult(int mediaId, Mode.CheckResult.CheckType type)
         {
             string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?media_id={mediaId}";
@@ -553,7 +540,6 @@ namespace Dal
             return (Dictionary<string, object>)Common.JsonToDictionary.JsonToObject<Dictionary<string, object>>(_strAnimeInfo)["result"];
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static int FetchSeasonId(int mediaId)
         {
             string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?media_id={mediaId}";
@@ -562,7 +548,6 @@ namespace Dal
             return Convert.ToInt32(result["season_id"]);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static int FetchMediaId(int seasonId)
         {
             string _url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?season_id={seasonId}";
@@ -570,7 +555,6 @@ namespace Dal
             return Convert.ToInt32(Common.NewC.GetString(_strAnimeInfo, "\"media_id\":", ",", false, 0));
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Mode.BiliSP GetAnimeDownString(int animeId, Mode.CheckResult.CheckType CRType)
         {
             int seasonId, mediaId;
@@ -606,7 +590,6 @@ namespace Dal
             return ToAnimeSp(anime);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static Mode.BiliSP ToAnimeSp(Mode.BiliSP bangumi)
         {
             string url = $"{Common.PublicConfig.HttpProt}api.bilibili.com/pgc/view/web/season?season_id={bangumi.SeasonId}", season;
@@ -638,7 +621,6 @@ namespace Dal
         }
 
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static int FindEpisodeCid(Dictionary<string, object> json, string episodeId)
         {
             foreach (Dictionary<string, object> item in (ArrayList)json["result"])
@@ -652,7 +634,6 @@ namespace Dal
         }
 
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static int GetAvForMovieID(int movieId)
         {
             int backInfo;
@@ -668,7 +649,6 @@ namespace Dal
             return backInfo;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static string GetAppPlayUrl(int cid, int Qu, bool isMp4 = true)
         {
             string appKey = LookupText(4712);
@@ -698,21 +678,18 @@ namespace Dal
             return string.Concat(new string[] { Common.PublicConfig.HttpProt, LookupText(4974), query, LookupText(388), sign });
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static string GetWebPlayUrl(int av, int cid, int qu, bool isMp4 = true)
         {
             if (qu == -1) qu = 112;
             return Common.PublicConfig.HttpProt + string.Format(LookupText(5052), ABConvert.ToBVString((ulong)av), cid, qu, Common.NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static string GetWebPlayUrl2(int av, int cid, int qu, bool isMp4 = true)
         {
             if (qu == -1) qu = 112;
             return Common.PublicConfig.HttpProt + string.Format(LookupText(5266), ABConvert.ToBVString((ulong)av), cid, qu, Common.NewC.GetMd5(DateTime.Now.ToShortDateString(), false));
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static string GetAppPlayUrl2(int cid, int Qu, bool isMp4 = true)
         {
             string appKey = LookupText(4712);
@@ -750,7 +727,6 @@ namespace Dal
         /// <param name="isMp4"></param>
         /// <param name="Qu"></param>
         /// <returns></returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetDownUrl_Mobile(int Av, int CID, int Qu, bool isMp4 = true)
         {
             string appKey = LookupText(5580);
@@ -799,7 +775,6 @@ namespace Dal
             return string.Concat(new string[] { Common.PublicConfig.HttpProt, LookupText(5942), query, LookupText(388), sign });
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static string ComputeMd5Hash(byte[] bytes)
         {
             string s = "";
@@ -810,7 +785,6 @@ namespace Dal
             return s;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static int GetAnimeCIDForAv(int av)
         {
             try
@@ -850,7 +824,6 @@ namespace Dal
         }
 
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static int GetAnimeCIDForAnimeIDAndEpisodeID(int AnimeID, int EpisodeID)
         {
             int temp = 0;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 
 namespace Mode
 {
@@ -77,12 +76,10 @@ namespace Mode
 
         public int Sequence
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _sequence;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_sequence = value;
@@ -91,12 +88,10 @@ namespace Mode
 
 		public int Aid
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _aid;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_aid = value;
@@ -105,12 +100,10 @@ namespace Mode
 
 		public int SeasonId
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _seasonId;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_seasonId = value;
@@ -119,12 +112,10 @@ namespace Mode
 
 		public int MediaId
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _mediaId;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_mediaId = value;
@@ -133,12 +124,10 @@ namespace Mode
 
 		public string Title
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _title;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_title = value;
@@ -147,12 +136,10 @@ namespace Mode
 
 		public string CreateTime
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _createTime;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_createTime = value;
@@ -161,12 +148,10 @@ namespace Mode
 
 		public string LastUpdateTime
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _lastUpdateTime;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_lastUpdateTime = value;
@@ -175,12 +160,10 @@ namespace Mode
 
 		public ArrayList Alias
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _alias;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_alias = value;
@@ -189,12 +172,10 @@ namespace Mode
 
 		public string Cover
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _cover;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_cover = value;
@@ -203,12 +184,10 @@ namespace Mode
 
 		public int IsBangumi
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _isBangumi;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_isBangumi = value;
@@ -217,12 +196,10 @@ namespace Mode
 
 		public int IsBangumi_End
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _isBangumiEnd;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_isBangumiEnd = value;
@@ -231,12 +208,10 @@ namespace Mode
 
 		public long Bangumi_Date
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _bangumiDate;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_bangumiDate = value;
@@ -245,12 +220,10 @@ namespace Mode
 
 		public string Description
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _description;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_description = value;
@@ -259,12 +232,10 @@ namespace Mode
 
 		public int View
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _view;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_view = value;
@@ -273,12 +244,10 @@ namespace Mode
 
 		public int Favourite
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _favourite;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_favourite = value;
@@ -287,12 +256,10 @@ namespace Mode
 
 		public int Attention
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _attention;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_attention = value;
@@ -301,12 +268,10 @@ namespace Mode
 
 		public int Count
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _count;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_count = value;
@@ -315,12 +280,10 @@ namespace Mode
 
 		public ArrayList Season
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _season;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_season = value;
@@ -329,12 +292,10 @@ namespace Mode
 
 		public ArrayList Episodes
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _episodes;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_episodes = value;
@@ -343,12 +304,10 @@ namespace Mode
 
 		public int IsFinish
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _isFinish;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_isFinish = value;
@@ -357,12 +316,10 @@ namespace Mode
 
 		public int IsStared
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _isStared;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_isStared = value;
@@ -371,12 +328,10 @@ namespace Mode
 
 		public int Weekday
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _weekday;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_weekday = value;
@@ -385,12 +340,10 @@ namespace Mode
 
 		public string Provinces
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _provinces;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_provinces = value;
@@ -414,12 +367,10 @@ namespace Mode
 
 		public int Aid
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _aid;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_aid = value;
@@ -428,12 +379,10 @@ namespace Mode
 
 		public string Title
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _title;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_title = value;
@@ -442,12 +391,10 @@ namespace Mode
 
 		public string Name
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _name;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_name = value;
@@ -456,12 +403,10 @@ namespace Mode
 
 		public int Cid
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _cid;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_cid = value;

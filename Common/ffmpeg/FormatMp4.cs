@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Text.RegularExpressions;
-using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 
 namespace Common.ffmpeg
@@ -63,7 +62,6 @@ namespace Common.ffmpeg
 
         private Process p;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public FormatMp4(string _fromFilePath)
         {
             errStr = "";
@@ -81,7 +79,6 @@ namespace Common.ffmpeg
             outputFilePath = _fromFilePath;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string JoinArgs(List<string> args)
         {
             StringBuilder _sb = new StringBuilder();
@@ -92,7 +89,6 @@ namespace Common.ffmpeg
             return _sb.ToString();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Start()
         {
             Thread _objThread = new Thread(new ThreadStart(RunProcess));
@@ -100,7 +96,6 @@ namespace Common.ffmpeg
             _objThread.Start();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void RunProcess()
         {
             NewC.CheckDownloadDir(outputFilePath);
@@ -126,7 +121,6 @@ namespace Common.ffmpeg
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void StreamRead()
         {
             MatchCollection _matches = null;
@@ -158,7 +152,6 @@ namespace Common.ffmpeg
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveFile()
         {
             if (isComplete)
@@ -177,7 +170,6 @@ namespace Common.ffmpeg
             isExit = true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private long ConvertTimeSpan(string str)
         {
             str = "1970-01-01T" + str;

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using System.Threading;
-using System.Runtime.CompilerServices;
 
 // ReSharper disable once CheckNamespace
 namespace Common.ffmpeg
@@ -25,7 +24,6 @@ namespace Common.ffmpeg
         /// </summary>
         /// <param name="fromFilePath"></param>
         /// <param name="saveFilePath"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public GenMp3File(string fromFilePath, string saveFilePath)
         {
             progressStr = "";
@@ -42,7 +40,6 @@ namespace Common.ffmpeg
         /// <summary>
         /// 开始生成MP3
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Start()
         {
             Thread thread = new Thread(_start);
@@ -53,7 +50,6 @@ namespace Common.ffmpeg
         /// <summary>
         /// Whole MP3 Task
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void _start()
         {
             NewC.CheckDownloadDir(saveFilePath);
@@ -99,7 +95,6 @@ namespace Common.ffmpeg
         /// <summary>
         /// 进度实时响应
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void _work()
         {
             while (!isComplete)
@@ -137,7 +132,6 @@ namespace Common.ffmpeg
         /// </summary>
         /// <param name="nSavedSize"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool _checkSize(out long nSavedSize)
         {
             nSavedSize = _getMaxSize();
@@ -152,7 +146,6 @@ namespace Common.ffmpeg
         /// 获取生成文件的时长
         /// </summary>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private long _getMaxSize()
         {
             try
@@ -188,7 +181,6 @@ namespace Common.ffmpeg
         /// </summary>
         /// <param name="txt"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private long _getLongSize(string txt)
         {
             txt = _getString(91702) + txt;
