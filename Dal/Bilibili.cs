@@ -97,10 +97,10 @@ namespace Dal
             return backInfo;
         }
 
-        private static MatchCollection ParseDurls(string Xmls, int Qu, out string[] Provinces)
+        private static MatchCollection ParseDurls(string Xmls, int Qu, out string[] audioUrls)
         {
             MatchCollection mc;
-            Provinces = null;
+            audioUrls = null;
             if (Xmls.StartsWith("<?xml")) Xmls = Common.JsonToDictionary.Json2Xml(Xmls);
             Xmls = Xmls.Replace("<![CDATA[", "").Replace("]]>", "");
             mc = Regex.Matches(Xmls, "<error>(.+?)</error>", RegexOptions.IgnoreCase);
@@ -130,10 +130,10 @@ namespace Dal
                     {
                         string value = match[0].ToString();
                         var matchValue = Regex.Matches(value, LookupText(1306), RegexOptions.IgnoreCase);
-                        Provinces = new string[matchValue.Count];
+                        audioUrls = new string[matchValue.Count];
                         for (int i = 0; i < matchValue.Count; i++)
                         {
-                            Provinces[i] = matchValue[i].Groups[1].ToString().Replace(LookupText(1346), "&");
+                            audioUrls[i] = matchValue[i].Groups[1].ToString().Replace(LookupText(1346), "&");
                         }
                     }
                 }
@@ -150,7 +150,7 @@ namespace Dal
             int cid = 0;
             if (Cid is int) cid = Convert.ToInt32(Cid);
             MatchCollection mc = Regex.Matches("", LookupText(1402));
-            string[] Durls = null;
+            string[] audioUrls = null;
             Mode.BiliDownInfo info_m = new Mode.BiliDownInfo();
             info_m.CID = cid;
             info_m.Durls = new List<Mode.DownInfoDurl>();
@@ -182,12 +182,12 @@ namespace Dal
                 if (string.IsNullOrEmpty(Provinces))
                 {
                     downxml = Common.NewC.GET_HTTP(OnlyUrl, Common.PublicConfig.BilibiliCookie, true);
-                    mc = ParseDurls(downxml, Qu, out Durls);
+                    mc = ParseDurls(downxml, Qu, out audioUrls);
                 }
                 if (mc.Count == 0 && Common.PublicConfig.UseHelpClient && Common.SocketClient.IsConnect)
                 {
                     downxml = Common.SocketClient.NeedHelp(OnlyUrl, needBigVip, Provinces);
-                    mc = ParseDurls(downxml, Qu, out Durls);
+                    mc = ParseDurls(downxml, Qu, out audioUrls);
                 }
                 step = 1;
             }
@@ -205,7 +205,7 @@ namespace Dal
                         if (downxml.Contains(LookupText(1488))) throw new Exception(Common.Language.GetMsg(LookupText(1502)));
                         if (downxml.Contains(LookupText(1540))) throw new Exception(Common.Language.GetMsg(LookupText(1566)));
                         isMobile = downxml.Contains(LookupText(1616));
-                        if (!isMobile) mc = ParseDurls(downxml, Qu, out Durls);
+                        if (!isMobile) mc = ParseDurls(downxml, Qu, out audioUrls);
                     }
                     if (isMobile) step = 3;
                     else
@@ -213,7 +213,7 @@ namespace Dal
                         if (mc.Count == 0 && Common.PublicConfig.UseHelpClient && Common.SocketClient.IsConnect)
                         {
                             downxml = Common.SocketClient.NeedHelp(OnlyUrl, needBigVip, Provinces);
-                            mc = ParseDurls(downxml, Qu, out Durls);
+                            mc = ParseDurls(downxml, Qu, out audioUrls);
                         }
                         if (mc.Count > 0)
                         {
@@ -259,12 +259,12 @@ namespace Dal
                     if (string.IsNullOrEmpty(Provinces))
                     {
                         downxml = Common.NewC.GET_HTTP(OnlyUrl, Common.PublicConfig.BilibiliCookie, true);
-                        mc = ParseDurls(downxml, Qu, out Durls);
+                        mc = ParseDurls(downxml, Qu, out audioUrls);
                     }
                     if (mc.Count == 0 && Common.PublicConfig.UseHelpClient && Common.SocketClient.IsConnect)
                     {
                         downxml = Common.SocketClient.NeedHelp(OnlyUrl, needBigVip, Provinces);
-                        mc = ParseDurls(downxml, Qu, out Durls);
+                        mc = ParseDurls(downxml, Qu, out audioUrls);
                     }
                     if (mc.Count > 0)
                     {
@@ -308,18 +308,18 @@ namespace Dal
                     Order = m.Groups.Count > 1 ? Convert.ToInt32(m.Groups[1].Value) : 0,
                     Length = m.Groups.Count > 1 ? Convert.ToInt64(m.Groups[2].Value) : 0L,
                     Size = m.Groups.Count > 1 ? Convert.ToInt64(m.Groups[3].Value) : Common.NewC.GetFileLength(list[0]),
-                    VideoAndAudio = Durls != null,
+                    VideoAndAudio = audioUrls != null,
                     Urls = list
                 });
-                if (Durls != null)
+                if (audioUrls != null)
                 {
                     info_m.Durls.Add(new Mode.DownInfoDurl()
                     {
                         Order = 0,
                         Length = 0L,
-                        Size = Common.NewC.GetFileLength(Durls[0]),
+                        Size = Common.NewC.GetFileLength(audioUrls[0]),
                         VideoAndAudio = true,
-                        Urls = Durls
+                        Urls = audioUrls
                     });
                 }
             }

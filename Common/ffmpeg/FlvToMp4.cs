@@ -26,10 +26,10 @@ namespace Common.ffmpeg {
             this.SaveFilePath = fromFilePath.Replace(new FileInfo(fromFilePath).Extension, string.Empty) + ".mp4";
         }
 
-        private string FilePath(IEnumerable<string> d)
+        private string FilePath(IEnumerable<string> files)
         {
             StringBuilder builder = new StringBuilder();
-            foreach (string str in d)
+            foreach (string str in files)
             {
                 builder.Append("file '" + str + "'" + Environment.NewLine);
             }

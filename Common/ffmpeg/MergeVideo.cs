@@ -63,9 +63,9 @@ string configPath = PublicConfig.TempDir + "/" + PublicConfig.Random + ".config"
 			fileSize = fileSize / 1024;
 		}
 
-		private string InputConfig(List<string> d) {
+		private string InputConfig(List<string> files) {
 			StringBuilder s = new StringBuilder();
-			foreach (string t in d) {
+			foreach (string t in files) {
 				s.Append("file '" + t + "'" + Environment.NewLine);
 			}
 			return s.ToString();
