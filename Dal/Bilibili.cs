@@ -21,9 +21,9 @@ namespace Dal
             "视频不见了","视频审核不通过"
         };
 
-        private static bool CheckJson(object json)
+        private static bool CheckJson(string json)
         {
-            return FilterStrings.Any(((string)json).Contains);
+            return FilterStrings.Any(json.Contains);
         }
 
         private static readonly Dictionary<int, int> AvForCid = new Dictionary<int, int>();

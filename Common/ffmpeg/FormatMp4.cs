@@ -174,8 +174,7 @@ namespace Common.ffmpeg
         {
             str = "1970-01-01T" + str;
             DateTime time = Convert.ToDateTime(str);
-            long _ticks = NewC.ConvertDateTimeInt(time.AddHours(8));
-            return _ticks;
+            return NewC.ConvertDateTimeInt(time.AddHours(8));
         }
     }
 }

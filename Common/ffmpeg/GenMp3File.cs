@@ -187,8 +187,7 @@ namespace Common.ffmpeg
 
             DateTime time = Convert.ToDateTime(txt);
 
-            long l = NewC.ConvertDateTimeInt(time.AddHours(8));
-            return l;
+            return NewC.ConvertDateTimeInt(time.AddHours(8));
         }
 
         private static string _getString(int id)

@@ -130,8 +130,7 @@ namespace Dal.bi
         }
         public static string GetImageString(Bitmap Bit)
         {
-            var objLoadFile = Bit;
-            var imgsplited = GetSplitedBitmaps(objLoadFile, GetNormalizedBitmap(objLoadFile));
+            var imgsplited = GetSplitedBitmaps(Bit, GetNormalizedBitmap(Bit));
             var strResult = new StringBuilder();
             var enumerator = imgsplited.Select(ScaneWithoutKey);
 
@@ -139,8 +138,7 @@ namespace Dal.bi
             {
                 strResult.Append(item);
             }
-            var func = strResult.ToString();
-            return func;
+            return strResult.ToString();
         }
 
         private static string LookupString(int id)
