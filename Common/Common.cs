@@ -255,7 +255,7 @@ namespace Common
             try
             {
                 var ver = FileVersionInfo.GetVersionInfo(FilePath);
-                var Str = string.Format("{0}{1}", ver.FileMajorPart, ver.FileMinorPart);
+                var Str = string.Format("{0}{1:D5}", ver.FileMajorPart, ver.FileMinorPart); //次版本号补足5位，1.10与11.0不再相同
                 return Convert.ToInt32(Str);
             }
             catch
@@ -273,10 +273,12 @@ namespace Common
         {
             try
             {
-                System.IO.FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Open);
                 System.Security.Cryptography.MD5 md5 = new MD5CryptoServiceProvider();
-                byte[] retVal = md5.ComputeHash(file);
-                file.Close();
+                byte[] retVal;
+                using (System.IO.FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                {
+                    retVal = md5.ComputeHash(file);
+                }
                 StringBuilder sb = new StringBuilder();
                 foreach (byte t in retVal)
                 {
@@ -389,8 +391,8 @@ namespace Common
                     //已有临时文件时只请求剩下的部分
                     if (File.Exists(filePath + ".restemp")) req.AddRange(new FileInfo(filePath + ".restemp").Length);
                     using (var resp = (HttpWebResponse)req.GetResponse())
+                    using (FileStream FStream = new FileStream(filePath + ".restemp", resp.StatusCode == HttpStatusCode.PartialContent ? FileMode.Append : FileMode.Create))
                     {
-                        FileStream FStream = new FileStream(filePath + ".restemp", resp.StatusCode == HttpStatusCode.PartialContent ? FileMode.Append : FileMode.Create);
                         Stream responseStream = resp.GetResponseStream();
                         //下载缓冲区
                         byte[] bArr = new byte[10240];
@@ -563,9 +565,9 @@ namespace Common
                 byte[] kb = System.Text.Encoding.Default.GetBytes(key);
                 return (Convert.ToBase64String(Encrypt(buff, kb)));
             }
-            catch (Exception e)
+            catch
             {
-                return e.ToString();
+                return "";
             }
         }
 
@@ -953,14 +955,14 @@ namespace Common
         {
             string str;
             var timeSpan = new TimeSpan(0, 0, second);
-            if (timeSpan.Hours == 0 && timeSpan.Minutes == 0)
+            if ((int)timeSpan.TotalHours == 0 && timeSpan.Minutes == 0)
             {
                 str = string.Format("{0}s", timeSpan.Seconds);
             }
             else
             {
-                var hasHour = timeSpan.Hours > 0;
-                if (timeSpan.Hours == 0 && timeSpan.Minutes > 0)
+                var hasHour = (int)timeSpan.TotalHours > 0;
+                if ((int)timeSpan.TotalHours == 0 && timeSpan.Minutes > 0)
                 {
                     str = string.Format("{0}m{1}s", timeSpan.Minutes, timeSpan.Seconds);
                 }
@@ -969,7 +971,7 @@ namespace Common
                     if (hasHour)
                     {
 
-                        str = string.Format("{0}h{1}m{2}s", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
+                        str = string.Format("{0}h{1}m{2}s", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
                     }
                     else
                     {
@@ -1021,8 +1023,10 @@ namespace Common
                             graphics.FillEllipse(text, new Rectangle(System.Drawing.Point.Empty, source));
                         }
                     }
+                    ImgData.Dispose();
                     return newBitmap;
                 }
+                ImgData.Dispose();
                 var pic = new Bitmap(ms);
                 return pic;
             }
@@ -1071,10 +1075,13 @@ namespace Common
                     }
                 }
                 newBitmap.Save(LableText);
+                newBitmap.Dispose();
+                ImgData.Dispose();
                 return LableText;
             }
 
             ImgData.Save(LableText);
+            ImgData.Dispose();
             return LableText;
         }
 

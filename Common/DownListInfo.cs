@@ -15,6 +15,7 @@ namespace Common{
 
         public static List<JJDownInfo> DownListInfoList{
             get{
+                lock(locker){
                 if(_DownListInfoList.Count==0){
 
                     try{
@@ -33,6 +34,7 @@ namespace Common{
 
                 }
                 return _DownListInfoList;
+                }
             }
         }
         #pragma warning disable //去掉警告
@@ -47,7 +49,7 @@ namespace Common{
 
             lock(locker){
 
-                var index=_DownListInfoList.FindIndex(d=>{
+                var index=DownListInfoList.FindIndex(d=>{    //先读入已保存的列表，否则会被覆盖
                         return JsonToDictionary.ObjectToJson(d.Pinfo)==JsonToDictionary.ObjectToJson(Info.Pinfo);
                     });
 
@@ -57,9 +59,9 @@ namespace Common{
                     _DownListInfoList[index]=Info;
 
                 }
-            }
 
-            DataUpdate();    //保存      
+                DataUpdate();    //保存      
+            }
             
         }
 

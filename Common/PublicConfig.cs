@@ -219,18 +219,16 @@ namespace Common
         {
             get
             {
-                string str = PublicConfig.logData;
-                PublicConfig.logData = "";
-                return str;
+                return Interlocked.Exchange(ref PublicConfig.logData, "");
             }
 
             set
             {
                 if (!PublicConfig.ShowLog)
                     return;
-                while (PublicConfig.logData != "")
+                //只在日志已被取走（为空）时写入，判断与写入一步完成
+                while (Interlocked.CompareExchange(ref PublicConfig.logData, value, "") != "")
                     Thread.Sleep(10);
-                PublicConfig.logData = value;
             }
         }
         private static string RandomNumber(int min, int max)

@@ -311,17 +311,17 @@ namespace Dal
                     VideoAndAudio = audioUrls != null,
                     Urls = list
                 });
-                if (audioUrls != null)
+            }
+            if (audioUrls != null && mc.Count > 0)    //音频只加一次，放在所有视频之后
+            {
+                info_m.Durls.Add(new Mode.DownInfoDurl()
                 {
-                    info_m.Durls.Add(new Mode.DownInfoDurl()
-                    {
-                        Order = 0,
-                        Length = 0L,
-                        Size = Common.NewC.GetFileLength(audioUrls[0]),
-                        VideoAndAudio = true,
-                        Urls = audioUrls
-                    });
-                }
+                    Order = 0,
+                    Length = 0L,
+                    Size = Common.NewC.GetFileLength(audioUrls[0]),
+                    VideoAndAudio = true,
+                    Urls = audioUrls
+                });
             }
             return info_m;
         }
@@ -406,7 +406,7 @@ namespace Dal
 
         public static Dictionary<string, Dictionary<string, string>> GetFolderVideo(Dictionary<string, Dictionary<string, string>> fidArry, string inputCode, bool filter = false)
         {
-            if (Convert.ToInt32(inputCode) > fidArry.Count) return null;
+            if (Convert.ToInt32(inputCode) >= fidArry.Count) return null;
             string fid = fidArry[inputCode]["id"];
             int page_now = Convert.ToInt32(fidArry[inputCode]["media_count"]) / 30;
             if (Convert.ToInt32(fidArry[inputCode]["media_count"]) % 30 > 0) page_now++;

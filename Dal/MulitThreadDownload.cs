@@ -181,6 +181,7 @@ namespace Dal
         {
             try
             {
+                lock (this.fss)
                 foreach (FileStream fs in this.fss)
                 {
                     try
@@ -415,7 +416,7 @@ namespace Dal
                 }
 
                 long end = length - remain + blockSize + range[0] - 1;
-                if (end > range[1])
+                if (end >= range[1] - 1)    //最后一块下载到区间末尾，不漏掉最后一个字节
                     end = range[1];
                 long[] blockRange = { length - remain + range[0], end };
                 remain -= blockSize;
@@ -456,18 +457,18 @@ namespace Dal
                 int errorCount = 0;
                 while (downloadLength < length)
                 {
-                    allDownloadSize -= downloadLength;
+                    Interlocked.Add(ref allDownloadSize, -downloadLength);
                     downloadLength = 0;
                     FileInfo fileInfo = new FileInfo(path);
                     if (fileInfo.Exists && fileInfo.Length == length + 1)
                     {
-                        allDownloadSize += fileInfo.Length;
+                        Interlocked.Add(ref allDownloadSize, fileInfo.Length);
                         LogTextToFlie(path + ResourceProvider.Messages.Lookup(10716));
                         return true;
                     }
 
                     FileStream fs = new FileStream(path, FileMode.Create);
-                    fss.Add(fs);
+                    lock (fss) fss.Add(fs);
                     RestClient client = new RestClient(downUrls[0]) { ReadWriteTimeout = 15000, Timeout = 15000 };
                     RestRequest request = new RestRequest(Method.GET);
                     request.AddHeader(ResourceProvider.Messages.Lookup(10752), PublicConfig.BilibiliCookie);
@@ -497,21 +498,22 @@ namespace Dal
                                 {
                                     Thread.Sleep(100);
                                 }
-                                PublicVar.DownLength += size;
+                                Interlocked.Add(ref PublicVar.DownLength, size);
                             }
                             while (playtime > 358400)
                             {
                                 Thread.Sleep(100);
                             }
-                            allDownloadSize += size;
-                            downloadLength += size;
                             try
                             {
                                 fs.Write(buffer, 0, size);
                             }
                             catch
                             {
+                                return;    //写入失败（磁盘满或暂停关闭了文件）时不计入已下载，本块重试
                             }
+                            Interlocked.Add(ref allDownloadSize, size);
+                            downloadLength += size;
                             size = stream.Read(buffer, 0, 10240);
                         }
                     };

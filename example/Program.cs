@@ -75,6 +75,11 @@ public static class Program
                 {
                     Thread.Sleep(200);
                 }
+                if (merge.isError)
+                {
+                    Console.Error.WriteLine("{0}: {1}", save, merge.errStr);
+                    failed++;
+                }
             }
             if (File.Exists(save))
             {

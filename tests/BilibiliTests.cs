@@ -184,6 +184,7 @@ public class BilibiliTests
         Assert.Equal(10, valid.Count);
         Assert.All(valid.Values, v => Assert.Equal("0", v["attr"]));
         Assert.Empty(Bilibili.GetFolderVideo(folders, "1"));
+        Assert.Null(Bilibili.GetFolderVideo(folders, "3"));
 
         // Without a mid: the logged-in user's
         SetCookie("plain-user-sess");

@@ -31,6 +31,7 @@ public class DalTests
             }
         }
         Assert.Equal("12+3-4567890", Img.GetImageString(captcha));
+        Assert.ThrowsAny<ArgumentException>(() => Img.GetImageString(new Bitmap(200, 3)));
     }
 
     private const string ViewAnswer = "{\"typename\":\"动画\",\"title\":\"标题\",\"description\":\"简介\",\"pic\":\"http://i0.hdslb.com/a.jpg\"," +

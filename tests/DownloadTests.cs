@@ -107,7 +107,14 @@ public class DownloadTests
         BiliPInfo part = Bilibili.GetVideoInfo(170002).DownLoadData[0];
         MulitThreadDownload download = Download(part, data[1]);
         byte[] served = Served(Bilibili.GetDownInfo(part).Durls[0].Urls[0]);
-        AppDomain.CurrentDomain.SetData("result", (download.isComplete && served.Length > 6000 && served.SequenceEqual(File.ReadAllBytes(data[1]))).ToString());
+        bool whole = download.isComplete && served.Length > 6000 && served.SequenceEqual(File.ReadAllBytes(data[1]));
+
+        // two threads, each part one byte more than a block
+        PublicConfig.MaxDownThreadNum = 2;
+        typeof(PublicConfig).GetField("DLength").SetValue(null, (served.Length / 2 - 1) / 1048576d);
+        download = Download(part, data[1] + ".2");
+        whole &= download.isComplete && served.SequenceEqual(File.ReadAllBytes(data[1] + ".2"));
+        AppDomain.CurrentDomain.SetData("result", whole.ToString());
     }
 
     [Fact]
@@ -223,11 +230,12 @@ public class DownloadTests
     public void FlvToMp4AndFormatMp4()
     {
         string dir = NewDir();
-        string flv = MakeFlv(dir);
+        // the folder's name holds the extension too
+        string flv = MakeFlv(Path.Combine(dir, "in.flv"));
         var convert = new FlvToMp4(flv);
         convert.Start();
         WaitFor(() => convert.isExit);
-        string mp4 = Path.Combine(dir, "source.mp4");
+        string mp4 = Path.Combine(dir, "in.flv", "source.mp4");
         Assert.Contains("video", Probe(mp4));
         Assert.False(File.Exists(flv));
 
@@ -267,6 +275,16 @@ public class DownloadTests
         Assert.False(mp3.isError, mp3.errStr);
         Assert.Equal(100, mp3.progress);
         Assert.Contains("mp3,audio", Probe(Path.Combine(dir, "out.mp3")));
+
+        // a source whose long comment fills the pipe when the MP3 is read back
+        string meta = Path.Combine(dir, "meta.txt");
+        File.WriteAllText(meta, ";FFMETADATA1\ncomment=" + string.Join("\\\n", Enumerable.Repeat(new string('x', 250), 300)) + "\n");
+        string tagged = Path.Combine(dir, "tagged.mp4");
+        Process.Start("ffmpeg", "-loglevel error -f lavfi -i sine=duration=2 -i \"" + meta + "\" -map_metadata 1 -c:a aac \"" + tagged + "\"").WaitForExit();
+        mp3 = new GenMp3File(tagged, tagged + ".mp3");
+        mp3.Start();
+        WaitFor(() => mp3.isComplete);
+        Assert.False(mp3.isError, mp3.errStr);
 
         // ffmpeg missing: the run fails with its message
         string ffmpeg = PublicConfig.FFMPEGFilePath.Replace('\\', '/');

@@ -2,6 +2,11 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
 using Common;
 using Xunit;
 
@@ -52,6 +57,40 @@ public class NewCHttpTests
         NewC.DownFile(Pic, path);
         Assert.Equal(png, File.ReadAllBytes(path));
         Assert.Throws<System.Net.WebException>(() => NewC.DownFile("http://127.0.0.1:1/none", path));
+
+        // The connection is reset in the middle of the body: the next try asks for the rest
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var server = new Thread(() =>
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = client.GetStream();
+                    byte[] request = new byte[4096];
+                    Match range = Regex.Match(Encoding.ASCII.GetString(request, 0, stream.Read(request, 0, 4096)), "bytes=(\\d+)-");
+                    string body = "1234567890".Substring(range.Success ? int.Parse(range.Groups[1].Value) : 0);
+                    string answer = range.Success ? "206 Partial Content\r\nContent-Range: bytes " + (10 - body.Length) + "-9/10\r\nContent-Length: " + body.Length + "\r\n\r\n" + body
+                        : "200 OK\r\nTransfer-Encoding: chunked\r\n\r\n5\r\n12345\r\nnot a chunk\r\n";
+                    byte[] bytes = Encoding.ASCII.GetBytes("HTTP/1.1 " + answer);
+                    stream.Write(bytes, 0, bytes.Length);
+                }
+            }
+        });
+        server.Start();
+        IWebProxy proxy = WebRequest.DefaultWebProxy;
+        WebRequest.DefaultWebProxy = null;
+        try
+        {
+            NewC.DownFile("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/cut", path, 1);
+        }
+        finally
+        {
+            WebRequest.DefaultWebProxy = proxy;
+            listener.Stop();
+        }
+        Assert.Equal("1234567890", File.ReadAllText(path));
         File.Delete(path);
 
         Assert.Equal("https://www.bilibili.com/video/BV17x411w7KC", NewC.Get302Url("http://b23.tv/BV17x411w7KC"));
@@ -83,6 +122,11 @@ public class NewCHttpTests
         Assert.True(NewC.FfmpegIsReady());
         PublicConfig.FFMPEGFileMD5 = "0123";
         Assert.False(NewC.FfmpegIsReady());
+        // ffmpeg open elsewhere (as while it runs): its md5 is still read
+        using (File.OpenRead(PublicConfig.FFMPEGFilePath))
+        {
+            Assert.False(NewC.FfmpegIsReady());
+        }
         PublicConfig.FFMPEGFileMD5 = string.Empty;
     }
 }

@@ -39,6 +39,23 @@ public class NewCTests
         Assert.Equal("59s", NewC.FormatSecondToHHmmss(59));
         Assert.Equal("1m1s", NewC.FormatSecondToHHmmss(61));
         Assert.Equal("1h1m1s", NewC.FormatSecondToHHmmss(3661));
+        Assert.Equal("25h0m1s", NewC.FormatSecondToHHmmss(90001));
+        Assert.Equal("24h0m0s", NewC.FormatSecondToHHmmss(86400));
+    }
+
+    [Fact]
+    public void FileVersionsCompareByMajorThenMinor()
+    {
+        Assert.True(NewC.GetVer(Versioned("11.0")) > NewC.GetVer(Versioned("1.10")));
+    }
+
+    /// <summary>Compiles an empty assembly with the given file version.</summary>
+    private static string Versioned(string version)
+    {
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dll");
+        var options = new System.CodeDom.Compiler.CompilerParameters { OutputAssembly = path };
+        new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(options, "[assembly: System.Reflection.AssemblyFileVersion(\"" + version + "\")]");
+        return path;
     }
 
     [Fact]
@@ -46,6 +63,7 @@ public class NewCTests
     {
         Assert.Equal("hello 世界", NewC.Decrypt(NewC.Encrypt("hello 世界")));
         Assert.Equal("", NewC.Decrypt(NewC.Encrypt("hello"), "another key"));
+        Assert.Equal("", NewC.Encrypt((string)null));
         Assert.Equal("900150983CD24FB0D6963F7D28E17F72", NewC.GetMd5("abc", false));
         Assert.Equal("3CD24FB0D6963F7D", NewC.GetMd5("abc", true));
     }

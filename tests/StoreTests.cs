@@ -67,11 +67,20 @@ public class StoreTests
         DownListInfo.Set(second);
         DownListInfo.Set(new JJDownInfo { Name = "a2", Pinfo = new BiliPInfo { Av = 1, Cid = 11 } });
         Assert.Equal("a2,b", InFreshDomain(ReadDownList));
+        Assert.Equal("a2,b,c", InFreshDomain(AddToDownList));
 
         DownListInfo.Del(second);
         Assert.Equal("a2", InFreshDomain(ReadDownList));
         DownListInfo.Del(first);
         Assert.Equal("", InFreshDomain(ReadDownList));
+    }
+
+    private static void AddToDownList()
+    {
+        // a download added before anything read the saved list
+        DownListInfo.Start = true;
+        DownListInfo.Set(new JJDownInfo { Name = "c", Pinfo = new BiliPInfo { Av = 3, Cid = 33 } });
+        ReadDownList();
     }
 
     private static void ReadDownList()

@@ -23,7 +23,7 @@ namespace Common.ffmpeg {
         public FlvToMp4(string fromFilePath)
         {
             this.RealFilePath = fromFilePath;
-            this.SaveFilePath = fromFilePath.Replace(new FileInfo(fromFilePath).Extension, string.Empty) + ".mp4";
+            this.SaveFilePath = Path.ChangeExtension(fromFilePath, ".mp4");
         }
 
         private string FilePath(IEnumerable<string> files)

@@ -138,7 +138,7 @@ namespace Common.ffmpeg
                     _matches = Regex.Matches(_strLog.ToLower(), "帧的大小:(.*?)最小的堆需要一个");
                     if (_matches.Count > 0)
                     {
-                        long _millisecond = ConvertTimeSpan(_matches[0].Groups[2].Value);
+                        long _millisecond = ConvertTimeSpan(_matches[0].Groups[1].Value);
                         progress = (float)_millisecond / (float)msTotallong * 100f;
                         progressStr = string.Format("{0}，总时间{1}，转换进度{2:f2}%", _millisecond, msTotallong, progress);
                         if (_matches[0].ToString().Contains("最小的堆需要一个"))

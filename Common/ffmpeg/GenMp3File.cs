@@ -158,9 +158,9 @@ namespace Common.ffmpeg
                 _process.StartInfo.RedirectStandardError = true;
 
                 _process.Start();
+                string getStr = _process.StandardError.ReadToEnd(); //先读完输出再等待退出，否则输出填满管道时会卡住
                 _process.WaitForExit();
-
-                string getStr = _process.StandardError.ReadToEnd();
+                _process.Close();
 
                 MatchCollection mc = Regex.Matches(getStr.ToLower(), _getString(91506));
 

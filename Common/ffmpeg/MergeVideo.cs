@@ -29,7 +29,7 @@ namespace Common.ffmpeg {
 		public MergeVideo(string _fromFilePath, string _saveFilePath, long _length) {
 			inputConfig = _fromFilePath;
 			saveFilePath = _saveFilePath;
-			saveFilePathTmp = Path.GetDirectoryName(saveFilePath) + PublicConfig.Random + ".tmp" + Path.GetExtension(saveFilePath);
+			saveFilePathTmp = Path.GetDirectoryName(saveFilePath) + "/" + PublicConfig.Random + ".tmp" + Path.GetExtension(saveFilePath);
 			fileSize = _length;
 
 			errStr = "";

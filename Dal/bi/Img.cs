@@ -65,6 +65,9 @@ namespace Dal.bi
             }
             catch
             {
+                //分割失败时不返回残缺的字符
+                imageList.ForEach(item => item.Dispose());
+                throw;
             }
 
             return imageList;
@@ -130,7 +133,9 @@ namespace Dal.bi
         }
         public static string GetImageString(Bitmap Bit)
         {
-            var imgsplited = GetSplitedBitmaps(Bit, GetNormalizedBitmap(Bit));
+            List<Bitmap> imgsplited;
+            using (var normalizedBitmap = GetNormalizedBitmap(Bit))
+                imgsplited = GetSplitedBitmaps(Bit, normalizedBitmap);
             var strResult = new StringBuilder();
             var enumerator = imgsplited.Select(ScaneWithoutKey);
 
@@ -138,6 +143,7 @@ namespace Dal.bi
             {
                 strResult.Append(item);
             }
+            imgsplited.ForEach(item => item.Dispose());
             return strResult.ToString();
         }
 

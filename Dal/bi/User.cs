@@ -54,7 +54,7 @@ namespace Dal.bi
                     #region 获取cookie
 
                     var cookieData = NewC.GET_HTTP(GetStringResource(15260), cookie, false);
-                    cookieData = GetStringResource(15346);
+                    if (cookieData == "") cookieData = GetStringResource(15346);
 
                     #endregion
 
