@@ -46,7 +46,10 @@ public class NewCTests
     [Fact]
     public void FileVersionsCompareByMajorThenMinor()
     {
-        Assert.True(NewC.GetVer(Versioned("11.0")) > NewC.GetVer(Versioned("1.10")));
+        string newer = Versioned("11.0"), older = Versioned("1.10");
+        Assert.True(NewC.GetVer(newer) > NewC.GetVer(older));
+        File.Delete(newer);
+        File.Delete(older);
     }
 
     /// <summary>Compiles an empty assembly with the given file version.</summary>
