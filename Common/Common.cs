@@ -955,14 +955,15 @@ namespace Common
         {
             string str;
             var timeSpan = new TimeSpan(0, 0, second);
-            if ((int)timeSpan.TotalHours == 0 && timeSpan.Minutes == 0)
+            var hours = (int)timeSpan.TotalHours; //含天数的总小时
+            if (hours == 0 && timeSpan.Minutes == 0)
             {
                 str = string.Format("{0}s", timeSpan.Seconds);
             }
             else
             {
-                var hasHour = (int)timeSpan.TotalHours > 0;
-                if ((int)timeSpan.TotalHours == 0 && timeSpan.Minutes > 0)
+                var hasHour = hours > 0;
+                if (hours == 0 && timeSpan.Minutes > 0)
                 {
                     str = string.Format("{0}m{1}s", timeSpan.Minutes, timeSpan.Seconds);
                 }
@@ -971,7 +972,7 @@ namespace Common
                     if (hasHour)
                     {
 
-                        str = string.Format("{0}h{1}m{2}s", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
+                        str = string.Format("{0}h{1}m{2}s", hours, timeSpan.Minutes, timeSpan.Seconds);
                     }
                     else
                     {
